@@ -15,6 +15,7 @@ public class LevelScript : MonoBehaviour {
     public const int STATE_PINCHING2 = 4;
     public const int STATE_ALIGHTING =5;
     public const int STATE_FINISHED =6;
+    public const int MODE_BRIEFING = 7;
     /// <summary>
     /// Set in Start; the last LevelScript to start wins.
     /// </summary>
@@ -33,6 +34,7 @@ public class LevelScript : MonoBehaviour {
     public static List<Passenger> passengers = new List<Passenger>();
 	void Start () {
         self = this;
+        Menu_LevelSelect.RegisterLevelDidLoad();
 	}
 
     /// <summary>

@@ -68,8 +68,7 @@ public class Missile : MonoBehaviour {
 				Vector3 tilePos = target.transform.position;
 				Quaternion need = Quaternion.LookRotation(tilePos - transform.position, Vector3.up);
 				transform.rotation = Quaternion.Slerp(transform.rotation, need, Time.fixedDeltaTime*4);
-				// A plain distance, not squared, is compared with triggerRadiusSqr.
-				float sqrDist = new Vector3(transform.position.x - target.transform.position.x,transform.position.y - target.transform.position.y,transform.position.z - target.transform.position.z).magnitude;
+				float sqrDist = new Vector3(transform.position.x - target.transform.position.x,transform.position.y - target.transform.position.y,transform.position.z - target.transform.position.z).sqrMagnitude;
 				if(sqrDist < triggerRadiusSqr){
 					explode();
 				}

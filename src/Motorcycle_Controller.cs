@@ -367,6 +367,8 @@ public class Motorcycle_Controller : MonoBehaviour
             crash = false; crashed = false;
             isControllable = false;
             locked = true;
+            timeAllowed = timeArray[Menu_LevelSelect.currentLevelID - 1];
+            timeLeft = timeAllowed;
             CameraFollow2D.self.camLookTarget = body.transform;
             CameraFollow2D.self.camPosTarget = camTargPos;
             CameraFollow2D.instantUpdate();
@@ -1217,13 +1219,12 @@ public class Motorcycle_Controller : MonoBehaviour
         // a touch sound plays on land but not on water.
         if ((onGround && !lastOnGround) || (onWater && !lastOnWater))
         {
-            // fallingSpeed is local-space Y velocity. The comparison is against a positive
-            // threshold, so the sign convention of that axis decides which direction counts as a
-            // hard landing.
-            if (lastFallingSpeed > maxFallingSpeed)
+            // fallingSpeed is local-space Y velocity, negative while coming down.
+            if (-lastFallingSpeed > maxFallingSpeed)
             {
                 if (BodyTrigger.currentTrigger != null)
                 {
+                    Persistent.crash_reason = Persistent.CRASH_REASON_ROUGH_LANDING;
                     BodyTrigger.currentTrigger.doCrash();
                 }
             }

@@ -1,0 +1,82 @@
+// One builder for every level prefab "lev_1" to "lev_20", laid out along +z: start, three rings on
+// the take-off run, the pickup zone with a soldier and a jeep, a strip of water, the target, the
+// exit zone and, past it, the no-fly zone; with a coin, a billboard and a boat beside the run.
+using UnityEngine;
+
+static class Level
+{
+	public static GameObject Build(int n)
+	{
+		GameObject root = Make.Obj("lev_" + n, null, Vector3.zero);
+		root.AddComponent<LevelScript>();
+		Ground("ground", root, 8, 56, "Untagged", 10);
+		Ground("water", root, 41, 10, "Water", 4);
+		Ground("ground_far", root, 123, 154, "Untagged", 10);
+
+		Make.Mesh("start", root, Vector3.zero, "start_marker").AddComponent<StartPoint>();
+		GameObject startTrigger = Make.Obj("starttrigger", root, new Vector3(0, 1, 0));
+		startTrigger.tag = "StartTrigger";
+		startTrigger.AddComponent<StartTrigger>();
+		Make.Box(startTrigger, new Vector3(4, 2, 4), true);
+
+		for (int id = 0; id < 3; id++) {
+			GameObject ring = Make.Obj("ring_" + id, root, new Vector3(0, 1.5f, 8 + 6 * id));
+			ring.tag = "HoopTrigger";
+			Make.Box(ring, new Vector3(4, 3, 0.5f), true);
+			LoopScript loop = ring.AddComponent<LoopScript>();
+			loop.id = id;
+			loop.isLast = id == 2;
+			loop.innerRing = Make.Mesh("inner", ring, Vector3.zero, "ring_inner");
+			Make.Mesh("arrow", loop.innerRing, Vector3.zero, "ring_arrow");
+			loop.outerRing = Make.Mesh("outer", ring, Vector3.zero, "ring_outer");
+		}
+
+		Zone("pickup", root, 30, "Boarding_1");
+		Passenger soldier = Make.Mesh("soldier", root, new Vector3(3, 0, 30), "soldier").AddComponent<Passenger>();
+		soldier.gameObject.tag = "Passenger";
+		soldier.myAnim = soldier.gameObject.AddComponent<Animation>();
+		Make.Obj("jeepspawn", root, new Vector3(-3, 0.2f, 30)).AddComponent<SimpleJeep>();
+
+		GameObject target = Make.Mesh("target", root, new Vector3(4, 0.5f, 60), "target");
+		Make.Box(target, Vector3.one);
+		target.AddComponent<Explodable>().isTarget = true;
+
+		Zone("exit", root, 90, "Boarding_2");
+		GameObject noFly = Make.Obj("nofly", root, new Vector3(0, 5, 160));
+		noFly.tag = "OOBTrigger";
+		Make.Box(noFly, new Vector3(60, 20, 20), true);
+
+		Make.Mesh("coin", root, new Vector3(-6, 1, 15), "coin").AddComponent<Coin>();
+		Make.Mesh("sign", root, new Vector3(-8, 2, 25), "sign").AddComponent<Billboarder>();
+		Make.Mesh("boat", root, new Vector3(-20, 0, 41), "boat").AddComponent<Mover_Forwards>();
+		return root;
+	}
+
+	/// <summary>
+	/// A solid slab 60 wide whose top is at y 0, from z - length/2 to z + length/2.
+	/// </summary>
+	static void Ground(string name, GameObject root, float z, float length, string tag, int layer)
+	{
+		GameObject go = Make.Mesh(name, root, new Vector3(0, -0.5f, z), name);
+		go.tag = tag;
+		go.layer = layer;
+		Make.Box(go, new Vector3(60, 1, length));
+	}
+
+	/// <summary>
+	/// A boarding zone centred at the height of the resting plane's body, with two beacons.
+	/// </summary>
+	static void Zone(string name, GameObject root, float z, string tag)
+	{
+		GameObject zone = Make.Obj(name, root, new Vector3(0, 0.4f, z));
+		zone.tag = tag;
+		Make.Box(zone, new Vector3(6, 3, 6), true);
+		BoardingTriggers triggers = zone.AddComponent<BoardingTriggers>();
+		triggers.beacons = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			GameObject beacon = Make.Mesh(name + "_beacon_" + i, zone, new Vector3(i * 6 - 3, -0.4f, 0), "beacon");
+			beacon.AddComponent<LoopScript>().isBeacon = true;
+			triggers.beacons[i] = beacon;
+		}
+	}
+}

@@ -1,0 +1,4 @@
+public class Wrapper {
+	public static void cleanup(){
+	}
+}

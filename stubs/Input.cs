@@ -1,0 +1,112 @@
+// Part of the plain engine stand-in (not Unity): stands in for Input, KeyCode, Touch and TouchPhase, read from a device the host feeds.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None,
+		Backspace,
+		Tab,
+		Return,
+		Escape,
+		Space,
+		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow, DownArrow, RightArrow, LeftArrow,
+		Insert, Delete, Home, End, PageUp, PageDown,
+		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt
+	}
+
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	/// <summary>
+	/// A key or button is "down" in the first frame it is held and "up" in the first frame after.
+	/// </summary>
+	public static class Input
+	{
+		static HashSet<KeyCode> held = new HashSet<KeyCode>();
+		static HashSet<KeyCode> last = new HashSet<KeyCode>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>();
+		static HashSet<KeyCode> up = new HashSet<KeyCode>();
+		static bool[] buttons = new bool[3];
+		static bool[] lastButtons = new bool[3];
+		static bool[] buttonsDown = new bool[3];
+		static bool[] buttonsUp = new bool[3];
+		static Touch[] current = new Touch[0];
+		static bool freshTouches;
+
+		public static Vector3 mousePosition { get; internal set; }
+		public static bool multiTouchEnabled { get; set; }
+
+		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
+		public static int touchCount { get { return current.Length; } }
+
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool GetMouseButton(int button) { return buttons[button]; }
+		public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
+		public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
+
+		internal static void SetKey(KeyCode key, bool isHeld)
+		{
+			if (isHeld) {
+				held.Add(key);
+			} else {
+				held.Remove(key);
+			}
+		}
+
+		internal static void SetMouseButton(int button, bool isHeld)
+		{
+			buttons[button] = isHeld;
+		}
+
+		internal static void SetTouches(Touch[] touches)
+		{
+			current = (Touch[])touches.Clone();
+			freshTouches = true;
+		}
+
+		/// <summary>
+		/// Works out this frame's edges; a touch that began in an earlier frame is now stationary.
+		/// </summary>
+		internal static void NextFrame()
+		{
+			down = new HashSet<KeyCode>(held);
+			down.ExceptWith(last);
+			up = new HashSet<KeyCode>(last);
+			up.ExceptWith(held);
+			last = new HashSet<KeyCode>(held);
+			for (int i = 0; i < buttons.Length; i++) {
+				buttonsDown[i] = buttons[i] && !lastButtons[i];
+				buttonsUp[i] = !buttons[i] && lastButtons[i];
+				lastButtons[i] = buttons[i];
+			}
+			if (!freshTouches) {
+				for (int i = 0; i < current.Length; i++) {
+					if (current[i].phase == TouchPhase.Began) {
+						current[i].phase = TouchPhase.Stationary;
+					}
+				}
+			}
+			freshTouches = false;
+		}
+	}
+}

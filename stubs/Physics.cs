@@ -1,0 +1,242 @@
+// Part of the plain engine stand-in (not Unity): plain box physics, raycasts, collision and trigger messages.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5 }
+
+	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 relativeVelocity { get; internal set; }
+		public GameObject gameObject { get { return collider.gameObject; } }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~(1 << 2);
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		// Kept here, keyed by pair, so that copied components carry none of it.
+		static HashSet<Pair> ignored = new HashSet<Pair>();
+		static HashSet<Pair> contacts = new HashSet<Pair>();
+		static HashSet<Pair> triggers = new HashSet<Pair>();
+
+		struct Pair : IEquatable<Pair>
+		{
+			public Collider a, b;
+			public Pair(Collider a, Collider b) { this.a = a; this.b = b; }
+			public bool Equals(Pair o)
+			{
+				return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
+			}
+			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b); }
+		}
+
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+		{
+			if (ignore) ignored.Add(new Pair(a, b));
+			else ignored.Remove(new Pair(a, b));
+		}
+
+		static List<Collider> EnabledColliders()
+		{
+			List<Collider> list = new List<Collider>();
+			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				Collider c = (Collider)o;
+				if (c.enabled) list.Add(c);
+			}
+			return list;
+		}
+
+		static float C(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+		static Vector3 Axis(int k, float s) { return new Vector3(k == 0 ? s : 0, k == 1 ? s : 0, k == 2 ? s : 0); }
+
+		// How far a and b overlap on their thinnest axis (negative when apart); k and sign give
+		// the way to push a out of b.
+		static float Overlap(Bounds a, Bounds b, out int k, out float sign)
+		{
+			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
+			float least = float.MaxValue;
+			k = 0;
+			sign = 1;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = Math.Min(C(amax, i), C(bmax, i)) - Math.Max(C(amin, i), C(bmin, i));
+				if (o < least)
+				{
+					least = o;
+					k = i;
+					sign = C(a.center, i) < C(b.center, i) ? -1 : 1;
+				}
+			}
+			return least;
+		}
+
+		// One fixed step: move the bodies, push them out of static boxes, then send the trigger messages.
+		internal static void Simulate(float dt)
+		{
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			{
+				Rigidbody body = (Rigidbody)o;
+				Vector3 a = body.acceleration + (body.useGravity ? gravity : Vector3.zero);
+				body.acceleration = Vector3.zero;
+				if (body.isKinematic) continue;
+				if (body.constraints == RigidbodyConstraints.FreezeAll)
+				{
+					body.velocity = Vector3.zero;
+					body.angularVelocity = Vector3.zero;
+					continue;
+				}
+				body.velocity += a * dt;
+				if (body.drag > 0) body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
+				body.transform.position += body.velocity * dt;
+				float w = body.angularVelocity.magnitude;
+				if (w > 0) body.transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, body.angularVelocity) * body.transform.rotation;
+				bodies.Add(body);
+			}
+
+			List<Collider> cols = EnabledColliders();
+			Rigidbody[] owners = new Rigidbody[cols.Count];
+			Bounds[] boxes = new Bounds[cols.Count];
+			List<int> statics = new List<int>();
+			for (int i = 0; i < cols.Count; i++)
+			{
+				owners[i] = cols[i].attachedRigidbody;
+				boxes[i] = cols[i].bounds;
+				if (owners[i] == null && !cols[i].isTrigger) statics.Add(i);
+			}
+
+			HashSet<Pair> touching = new HashSet<Pair>();
+			foreach (Rigidbody body in bodies)
+			{
+				for (int i = 0; i < cols.Count; i++)
+				{
+					if (cols[i].isTrigger || !ReferenceEquals(owners[i], body)) continue;
+					foreach (int j in statics)
+					{
+						Pair p = new Pair(cols[i], cols[j]);
+						int k;
+						float sign;
+						float depth = Overlap(boxes[i], boxes[j], out k, out sign);
+						if (depth < -0.001f || ignored.Contains(p)) continue;
+						Vector3 hitVelocity = body.velocity;
+						if (depth > 0)
+						{
+							Vector3 n = Axis(k, sign);
+							body.transform.position += n * depth;
+							for (int m = 0; m < cols.Count; m++)
+								if (ReferenceEquals(owners[m], body)) boxes[m].center += n * depth;
+							float into = Vector3.Dot(body.velocity, n);
+							if (into < 0) body.velocity -= n * into;
+						}
+						touching.Add(p);
+						if (!contacts.Contains(p))
+						{
+							Collision c = new Collision();
+							c.collider = cols[j];
+							c.relativeVelocity = hitVelocity;
+							body.gameObject.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
+						}
+					}
+				}
+			}
+			contacts = touching;
+
+			HashSet<Pair> now = new HashSet<Pair>();
+			for (int i = 0; i < cols.Count; i++)
+			{
+				for (int j = i + 1; j < cols.Count; j++)
+				{
+					if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
+					if (ReferenceEquals(owners[i], owners[j])) continue; // two statics, or one body
+					int k;
+					float sign;
+					if (Overlap(boxes[i], boxes[j], out k, out sign) <= 0 || ignored.Contains(new Pair(cols[i], cols[j]))) continue;
+					now.Add(new Pair(cols[i], cols[j]));
+				}
+			}
+			HashSet<Pair> before = triggers;
+			triggers = now;
+			foreach (Pair p in now)
+			{
+				string message = before.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter";
+				p.a.gameObject.SendMessage(message, p.b, SendMessageOptions.DontRequireReceiver);
+				p.b.gameObject.SendMessage(message, p.a, SendMessageOptions.DontRequireReceiver);
+			}
+			foreach (Pair p in before)
+			{
+				if (now.Contains(p)) continue;
+				if (p.a && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage("OnTriggerExit", p.b, SendMessageOptions.DontRequireReceiver);
+				if (p.b && p.b.gameObject.activeInHierarchy) p.b.gameObject.SendMessage("OnTriggerExit", p.a, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 d = direction.normalized;
+			foreach (Collider c in EnabledColliders())
+			{
+				if (((1 << c.gameObject.layer) & layerMask) == 0) continue;
+				Vector3 min = c.bounds.min, max = c.bounds.max;
+				float near = float.MinValue, far = float.MaxValue;
+				int k = 0;
+				bool miss = false;
+				for (int i = 0; i < 3 && !miss; i++)
+				{
+					float o = C(origin, i), di = C(d, i);
+					if (Math.Abs(di) < 1e-8f)
+					{
+						miss = o < C(min, i) || o > C(max, i);
+						continue;
+					}
+					float t1 = (C(min, i) - o) / di, t2 = (C(max, i) - o) / di;
+					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+					if (t1 > near) { near = t1; k = i; }
+					if (t2 < far) far = t2;
+					miss = near > far;
+				}
+				// A ray starting inside a box does not hit it.
+				if (miss || near < 0 || near > distance || (hitInfo.collider != null && near >= hitInfo.distance)) continue;
+				hitInfo.collider = c;
+				hitInfo.distance = near;
+				hitInfo.point = origin + d * near;
+				hitInfo.normal = Axis(k, C(d, k) > 0 ? -1 : 1);
+			}
+			return hitInfo.collider != null;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(origin, direction, out hit, distance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
+		}
+	}
+}

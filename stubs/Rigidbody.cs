@@ -1,0 +1,23 @@
+// Part of the plain engine stand-in (not Unity): the rigid body that Physics.Simulate moves.
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity; // radians a second about a world axis
+		public float mass = 1;
+		public float drag;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public RigidbodyConstraints constraints;
+		internal Vector3 acceleration; // gathered by AddForce, used up by the next step
+
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		{
+			acceleration += mode == ForceMode.Acceleration ? force : force / mass;
+		}
+	}
+}
