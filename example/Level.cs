@@ -37,7 +37,8 @@ static class Level
 		soldier.myAnim = soldier.gameObject.AddComponent<Animation>();
 		Make.Obj("jeepspawn", root, new Vector3(-3, 0.2f, 30)).AddComponent<SimpleJeep>();
 
-		GameObject target = Make.Mesh("target", root, new Vector3(4, 0.5f, 60), "target");
+		// On level 5 the target stands on the take-off run, so taxiing on runs into it.
+		GameObject target = Make.Mesh("target", root, new Vector3(n == 5 ? 0 : 2, 0.5f, 60), "target");
 		Make.Box(target, Vector3.one);
 		target.AddComponent<Explodable>().isTarget = true;
 

@@ -14,7 +14,9 @@ static class Plane
 		Motorcycle_Controller plane = Make.Obj("controller", rig, Vector3.zero).AddComponent<Motorcycle_Controller>();
 		GameObject body = Make.Mesh("body", rig, new Vector3(0, 0.4f, 0), "plane");
 		plane.body = body.AddComponent<Rigidbody>();
-		body.AddComponent<AudioSource>().clip = Make.Clip("engine");
+		AudioSource engine = body.AddComponent<AudioSource>();
+		engine.clip = Make.Clip("engine");
+		engine.playOnAwake = false;
 
 		plane.wheel_front_left = Wheel("wheel_front_left", body, -0.4f, 0.5f, true);
 		plane.wheel_front_right = Wheel("wheel_front_right", body, 0.4f, 0.5f, true);

@@ -25,6 +25,7 @@ static class Scene
 		sound.clip_pop = Make.Clip("pop");
 		sound.clip_water_external = Make.Clip("water");
 		sound.clip_parachute_open = Make.Clip("parachute_open");
+		Make.Obj("pool", null, Vector3.zero).AddComponent<PoolManager>();
 		LoopManager loops = Make.Obj("loops", null, Vector3.zero).AddComponent<LoopManager>();
 		loops.mat_loop_enabled = Make.Mat("loop_enabled");
 		loops.mat_loop_disabled = Make.Mat("loop_disabled");

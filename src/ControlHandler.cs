@@ -71,7 +71,9 @@ public class ControlHandler : MonoBehaviour {
 
 		if(Input.GetKey(KeyCode.W)){throttleAmount = Mathf.Clamp(throttleAmount + leverStep, 0f, 1f);}
 		if(Input.GetKey(KeyCode.S)){throttleAmount = Mathf.Clamp(throttleAmount - leverStep, 0f, 1f);}
-		throttleDown = throttleAmount > 0.01f;
+		// The throttle counts as pressed while W is held or the lever is touched, as the restart after
+		// a crash and the trails read it.
+		throttleDown = Input.GetKey(KeyCode.W) || pressOn(lever, out point);
 		// The reverse switch counts as the brake, so on the ground the engine runs backwards.
 		brakeDown = Input.GetKey(KeyCode.X) || pressOn(brake, out point) || !BatteryIndicator.goingForward;
 	}

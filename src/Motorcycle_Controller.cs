@@ -1219,8 +1219,10 @@ public class Motorcycle_Controller : MonoBehaviour
         // a touch sound plays on land but not on water.
         if ((onGround && !lastOnGround) || (onWater && !lastOnWater))
         {
-            // fallingSpeed is local-space Y velocity, negative while coming down.
-            if (-lastFallingSpeed > maxFallingSpeed)
+            // fallingSpeed is local-space Y velocity. The comparison is against a positive
+            // threshold, so the sign convention of that axis decides which direction counts as a
+            // hard landing.
+            if (lastFallingSpeed > maxFallingSpeed)
             {
                 if (BodyTrigger.currentTrigger != null)
                 {

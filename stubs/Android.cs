@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for the Android Java interop; there is no Java VM, so it models only the activity, strings, toasts and date pickers that the game calls.
+// Part of the plain engine stand-in: stands in for the Android Java interop; there is no Java VM, so it models only the activity, strings, toasts and date pickers that the game calls.
 using System;
 using System.Globalization;
 using System.Reflection;

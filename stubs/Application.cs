@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Application, RuntimePlatform, Resources, Screen and Debug.
+// Part of the plain engine stand-in: stands in for Application, RuntimePlatform, Resources, Screen and Debug.
 using System;
 
 namespace UnityEngine

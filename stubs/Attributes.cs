@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for the attributes the scripts put on their classes and fields.
+// Part of the plain engine stand-in: stands in for the attributes the scripts put on their classes and fields.
 using System;
 
 namespace UnityEngine

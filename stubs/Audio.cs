@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for AudioSource and AudioClip; playing prints the clip's name.
+// Part of the plain engine stand-in: stands in for AudioSource and AudioClip; playing prints the clip's name.
 using System;
 
 namespace UnityEngine

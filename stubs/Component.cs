@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Component, Behaviour and MonoBehaviour, the parts of a GameObject.
+// Part of the plain engine stand-in: stands in for Component, Behaviour and MonoBehaviour, the parts of a GameObject.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for GameObject, the thing components sit on.
+// Part of the plain engine stand-in: stands in for GameObject, the thing components sit on.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for the screen-space GUI elements (GUIText, GUITexture) and their fonts and textures.
+// Part of the plain engine stand-in: stands in for the screen-space GUI elements (GUIText, GUITexture) and their fonts and textures.
 using System;
 
 namespace UnityEngine

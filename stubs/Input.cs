@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Input, KeyCode, Touch and TouchPhase, read from a device the host feeds.
+// Part of the plain engine stand-in: stands in for Input, KeyCode, Touch and TouchPhase, read from a device the host feeds.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Object, the base of every engine object (names, copies, destruction).
+// Part of the plain engine stand-in: stands in for Object, the base of every engine object (names, copies, destruction).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -66,25 +66,29 @@ namespace UnityEngine
 		static float C(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 		static Vector3 Axis(int k, float s) { return new Vector3(k == 0 ? s : 0, k == 1 ? s : 0, k == 2 ? s : 0); }
 
-		// How far a and b overlap on their thinnest axis (negative when apart); k and sign give
-		// the way to push a out of b.
-		static float Overlap(Bounds a, Bounds b, out int k, out float sign)
+		// How far boxes a and b overlap on their thinnest axis (negative when apart); k and sign
+		// give the way to push a out of b.
+		static float Overlap(Vector3 alo, Vector3 ahi, Vector3 blo, Vector3 bhi, out int k, out float sign)
 		{
-			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
 			float least = float.MaxValue;
 			k = 0;
 			sign = 1;
 			for (int i = 0; i < 3; i++)
 			{
-				float o = Math.Min(C(amax, i), C(bmax, i)) - Math.Max(C(amin, i), C(bmin, i));
+				float o = Math.Min(C(ahi, i), C(bhi, i)) - Math.Max(C(alo, i), C(blo, i));
 				if (o < least)
 				{
 					least = o;
 					k = i;
-					sign = C(a.center, i) < C(b.center, i) ? -1 : 1;
+					sign = C(alo, i) + C(ahi, i) < C(blo, i) + C(bhi, i) ? -1 : 1;
 				}
 			}
 			return least;
+		}
+
+		static bool Apart(Vector3 alo, Vector3 ahi, Vector3 blo, Vector3 bhi, float gap)
+		{
+			return alo.x > bhi.x + gap || blo.x > ahi.x + gap || alo.y > bhi.y + gap || blo.y > ahi.y + gap || alo.z > bhi.z + gap || blo.z > ahi.z + gap;
 		}
 
 		// One fixed step: move the bodies, push them out of static boxes, then send the trigger messages.
@@ -113,13 +117,17 @@ namespace UnityEngine
 
 			List<Collider> cols = EnabledColliders();
 			Rigidbody[] owners = new Rigidbody[cols.Count];
-			Bounds[] boxes = new Bounds[cols.Count];
+			Vector3[] lo = new Vector3[cols.Count], hi = new Vector3[cols.Count];
+			bool[] trig = new bool[cols.Count];
 			List<int> statics = new List<int>();
 			for (int i = 0; i < cols.Count; i++)
 			{
 				owners[i] = cols[i].attachedRigidbody;
-				boxes[i] = cols[i].bounds;
-				if (owners[i] == null && !cols[i].isTrigger) statics.Add(i);
+				Bounds b = cols[i].bounds;
+				lo[i] = b.min;
+				hi[i] = b.max;
+				trig[i] = cols[i].isTrigger;
+				if (owners[i] == null && !trig[i]) statics.Add(i);
 			}
 
 			HashSet<Pair> touching = new HashSet<Pair>();
@@ -127,21 +135,27 @@ namespace UnityEngine
 			{
 				for (int i = 0; i < cols.Count; i++)
 				{
-					if (cols[i].isTrigger || !ReferenceEquals(owners[i], body)) continue;
+					if (trig[i] || !ReferenceEquals(owners[i], body)) continue;
 					foreach (int j in statics)
 					{
+						if (Apart(lo[i], hi[i], lo[j], hi[j], 0.001f)) continue;
 						Pair p = new Pair(cols[i], cols[j]);
+						if (ignored.Contains(p)) continue;
 						int k;
 						float sign;
-						float depth = Overlap(boxes[i], boxes[j], out k, out sign);
-						if (depth < -0.001f || ignored.Contains(p)) continue;
+						float depth = Overlap(lo[i], hi[i], lo[j], hi[j], out k, out sign);
 						Vector3 hitVelocity = body.velocity;
 						if (depth > 0)
 						{
-							Vector3 n = Axis(k, sign);
-							body.transform.position += n * depth;
+							Vector3 push = Axis(k, sign * depth);
+							body.transform.position += push;
 							for (int m = 0; m < cols.Count; m++)
-								if (ReferenceEquals(owners[m], body)) boxes[m].center += n * depth;
+							{
+								if (!ReferenceEquals(owners[m], body)) continue;
+								lo[m] += push;
+								hi[m] += push;
+							}
+							Vector3 n = Axis(k, sign);
 							float into = Vector3.Dot(body.velocity, n);
 							if (into < 0) body.velocity -= n * into;
 						}
@@ -163,11 +177,11 @@ namespace UnityEngine
 			{
 				for (int j = i + 1; j < cols.Count; j++)
 				{
-					if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
-					if (ReferenceEquals(owners[i], owners[j])) continue; // two statics, or one body
+					if (!trig[i] && !trig[j] || ReferenceEquals(owners[i], owners[j])) continue; // two statics, or one body
+					if (Apart(lo[i], hi[i], lo[j], hi[j], 0)) continue;
 					int k;
 					float sign;
-					if (Overlap(boxes[i], boxes[j], out k, out sign) <= 0 || ignored.Contains(new Pair(cols[i], cols[j]))) continue;
+					if (Overlap(lo[i], hi[i], lo[j], hi[j], out k, out sign) <= 0 || ignored.Contains(new Pair(cols[i], cols[j]))) continue;
 					now.Add(new Pair(cols[i], cols[j]));
 				}
 			}

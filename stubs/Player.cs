@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): the host's side of the engine (scenes, resources, input device, frames) and the player loop that sends the scripts' messages.
+// Part of the plain engine stand-in: the host's side of the engine (scenes, resources, input device, frames) and the player loop that sends the scripts' messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

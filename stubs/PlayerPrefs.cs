@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for PlayerPrefs, saved as "key=value" lines in the file Player.PrefsPath names.
+// Part of the plain engine stand-in: stands in for PlayerPrefs, saved as "key=value" lines in the file Player.PrefsPath names.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

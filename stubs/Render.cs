@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for renderers, materials, animations and particles, which only hold their values here.
+// Part of the plain engine stand-in: stands in for renderers, materials, animations and particles, which only hold their values here.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Time, the player loop's clock.
+// Part of the plain engine stand-in: stands in for Time, the player loop's clock.
 namespace UnityEngine
 {
 	public static class Time

@@ -1,4 +1,4 @@
-// Part of the plain engine stand-in (not Unity): stands in for Transform, an object's place, turn and size in its parent chain.
+// Part of the plain engine stand-in: stands in for Transform, an object's place, turn and size in its parent chain.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -180,18 +180,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A child by name, or a path of names split by '/'.
+		/// The first child with that name, or null.
 		/// </summary>
 		public Transform Find(string name)
 		{
-			Transform t = this;
-			foreach (string part in name.Split('/')) {
-				t = t.children.Find(c => c.name == part);
-				if (t == null) {
-					return null;
-				}
-			}
-			return t;
+			return children.Find(c => c.name == name);
 		}
 
 		public IEnumerator GetEnumerator()
