@@ -54,6 +54,9 @@ static class Scene
 		controls.lever.gameObject.AddComponent<Lever>();
 		controls.brake = Make.Tex("brake", controls.gameObject, 0.6f, 0.1f, 80, 60);
 		controls.gameObject.AddComponent<mobileControlsCS>();
+		foreach (Transform t in controls.transform) {
+			t.gameObject.SetActive(false);
+		}
 
 		Cockpit();
 

@@ -178,11 +178,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					if (!trig[i] && !trig[j] || ReferenceEquals(owners[i], owners[j])) continue; // two statics, or one body
-					if (Apart(lo[i], hi[i], lo[j], hi[j], 0)) continue;
-					int k;
-					float sign;
-					if (Overlap(lo[i], hi[i], lo[j], hi[j], out k, out sign) <= 0 || ignored.Contains(new Pair(cols[i], cols[j]))) continue;
-					now.Add(new Pair(cols[i], cols[j]));
+					if (!Apart(lo[i], hi[i], lo[j], hi[j], -1e-6f) && !ignored.Contains(new Pair(cols[i], cols[j]))) now.Add(new Pair(cols[i], cols[j]));
 				}
 			}
 			HashSet<Pair> before = triggers;
