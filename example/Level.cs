@@ -31,7 +31,7 @@ static class Level
 			loop.outerRing = Make.Mesh("outer", ring, Vector3.zero, "ring_outer");
 		}
 
-		Zone("pickup", root, 30, "Boarding_1");
+		Zone("pickup_zone", root, 30, "Boarding_1");
 		Passenger soldier = Make.Mesh("soldier", root, new Vector3(3, 0, 30), "soldier").AddComponent<Passenger>();
 		soldier.gameObject.tag = "Passenger";
 		soldier.myAnim = soldier.gameObject.AddComponent<Animation>();
@@ -42,7 +42,7 @@ static class Level
 		Make.Box(target, Vector3.one);
 		target.AddComponent<Explodable>().isTarget = true;
 
-		Zone("exit", root, 90, "Boarding_2");
+		Zone("exit_zone", root, 90, "Boarding_2");
 		GameObject noFly = Make.Obj("nofly", root, new Vector3(0, 5, 160));
 		noFly.tag = "OOBTrigger";
 		Make.Box(noFly, new Vector3(60, 20, 20), true);
