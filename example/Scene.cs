@@ -46,7 +46,7 @@ static class Scene
 		altimeter.needleHolder = Make.Mesh("altitude_needle", altimeter.gameObject, Vector3.zero, "needle");
 
 		iPhoneTextCS hud = Make.Text("hud", null, 0.5f, 0.95f).gameObject.AddComponent<iPhoneTextCS>();
-		hud.subFont = Make.Text("hud_shadow", null, 0.502f, 0.948f).gameObject;
+		hud.subFont = Make.Text("hud_shadow", hud.gameObject, 0.002f, -0.002f).gameObject;
 
 		ControlHandler controls = Make.Obj("controls", null, Vector3.zero).AddComponent<ControlHandler>();
 		controls.stick = Make.Tex("stick", controls.gameObject, 0.12f, 0.2f, 120, 120);
