@@ -5,11 +5,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor,
-		OSXPlayer,
 		WindowsPlayer,
-		WindowsEditor,
-		LinuxPlayer,
 		IPhonePlayer,
 		Android
 	}
@@ -44,11 +40,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			return Player.LoadResource(path);
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object o = Player.LoadResource(path);

@@ -5,9 +5,7 @@ namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
-		Logarithmic,
-		Linear,
-		Custom
+		Linear
 	}
 
 	public class AudioClip : Object
@@ -21,10 +19,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public AudioRolloffMode rolloffMode;
 		public bool playOnAwake = true;
-		public bool loop;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
 
 		/// <summary>
 		/// Prints "sound: <clip name>"; a source without a clip, disabled or on an inactive object stays silent.
@@ -32,14 +26,12 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip && enabled && gameObject.activeInHierarchy) {
-				playing = true;
 				Console.WriteLine("sound: " + clip.name);
 			}
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 
 		internal override void OnAwake()

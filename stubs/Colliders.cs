@@ -45,12 +45,6 @@ namespace UnityEngine
 		internal override Vector3 localSize { get { return size; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		internal override Vector3 localSize { get { return Vector3.one * radius * 2; } }
-	}
-
 	public class WheelCollider : Collider
 	{
 		public float radius = 0.5f;

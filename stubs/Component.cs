@@ -13,17 +13,9 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 		public Collider collider { get { return m_gameObject.collider; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
-		public GUITexture guiTexture { get { return m_gameObject.guiTexture; } }
-		public GUIText guiText { get { return m_gameObject.guiText; } }
-		public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
-		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
-		public Camera camera { get { return m_gameObject.camera; } }
-		public AudioSource audio { get { return m_gameObject.audio; } }
-		public Animation animation { get { return m_gameObject.animation; } }
 
 		public string tag {
 			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
 		}
 
 		public override string name {
@@ -34,21 +26,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return m_gameObject.GetComponents(type);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return m_gameObject.GetComponents<T>();
 		}
 
 		/// <summary>

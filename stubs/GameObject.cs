@@ -47,9 +47,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public bool activeSelf { get { return m_active; } }
 
@@ -137,16 +134,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return components.FindAll(c => c is T).ConvertAll(c => (T)c).ToArray();
-		}
-
 		/// <summary>
 		/// The first live object active in the hierarchy with that name, in creation order.
 		/// </summary>
@@ -158,16 +145,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		/// <summary>

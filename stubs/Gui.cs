@@ -1,41 +1,21 @@
-// Part of the plain engine stand-in: stands in for the screen-space GUI elements (GUIText, GUITexture) and their fonts and textures.
+// Part of the plain engine stand-in: stands in for the screen-space GUI elements (GUIText, GUITexture) and their fonts.
 using System;
 
 namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
 	}
 
 	public enum TextAlignment
 	{
-		Left,
-		Center,
-		Right
 	}
 
 	public enum FontStyle
 	{
-		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
 	}
 
 	public class Font : Object
-	{
-	}
-
-	public class Texture : Object
 	{
 	}
 
@@ -78,7 +58,6 @@ namespace UnityEngine
 	{
 		public Rect pixelInset;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
 
 		/// <summary>
 		/// True inside the rect at (x * width + inset.x, y * height + inset.y) of the inset's size, x

@@ -5,32 +5,22 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
-		Backspace,
-		Tab,
 		Return,
 		Escape,
 		Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		B, G, R, S, T, W, X, Y,
 		UpArrow, DownArrow, RightArrow, LeftArrow,
-		Insert, Delete, Home, End, PageUp, PageDown,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt
+		F4, F6, F7, F8, F9
 	}
 
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Stationary
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}

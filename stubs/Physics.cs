@@ -14,15 +14,10 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public static class Physics
@@ -144,7 +139,6 @@ namespace UnityEngine
 						int k;
 						float sign;
 						float depth = Overlap(lo[i], hi[i], lo[j], hi[j], out k, out sign);
-						Vector3 hitVelocity = body.velocity;
 						if (depth > 0)
 						{
 							Vector3 push = Axis(k, sign * depth);
@@ -162,10 +156,7 @@ namespace UnityEngine
 						touching.Add(p);
 						if (!contacts.Contains(p))
 						{
-							Collision c = new Collision();
-							c.collider = cols[j];
-							c.relativeVelocity = hitVelocity;
-							body.gameObject.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
+							body.gameObject.SendMessage("OnCollisionEnter", new Collision(), SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}
@@ -232,21 +223,9 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, layerMask);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
 		}
 	}
 }

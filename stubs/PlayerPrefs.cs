@@ -54,11 +54,6 @@ namespace UnityEngine
 			Values()[key] = value.ToString("R", CultureInfo.InvariantCulture);
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values().ContainsKey(key);
-		}
-
 		public static void DeleteAll()
 		{
 			Values().Clear();

@@ -13,11 +13,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material;
-
-		public Material sharedMaterial {
-			get { return material; }
-			set { material = value; }
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -58,11 +53,7 @@ namespace UnityEngine
 	{
 		public bool enableEmission = true;
 
-		// There are no particles to start or stop.
-		public void Play()
-		{
-		}
-
+		// There are no particles to stop.
 		public void Stop()
 		{
 		}

@@ -12,8 +12,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		internal Vector3 acceleration; // gathered by AddForce, used up by the next step
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Vector3 position { get { return transform.position; } }
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{

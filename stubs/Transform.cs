@@ -85,7 +85,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -97,11 +96,6 @@ namespace UnityEngine
 		{
 			Vector3 p = m_parent == null ? point : m_parent.InverseTransformPoint(point);
 			return Divide(Quaternion.Inverse(m_localRotation) * (p - m_localPosition), m_localScale);
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
 		}
 
 		public Vector3 InverseTransformDirection(Vector3 direction)
@@ -122,11 +116,6 @@ namespace UnityEngine
 		public void LookAt(Transform target, Vector3 worldUp)
 		{
 			LookAt(target.position, worldUp);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
 		}
 
 		/// <summary>
@@ -170,21 +159,6 @@ namespace UnityEngine
 
 		public Transform root {
 			get { return m_parent == null ? this : m_parent.root; }
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		/// <summary>
-		/// The first child with that name, or null.
-		/// </summary>
-		public Transform Find(string name)
-		{
-			return children.Find(c => c.name == name);
 		}
 
 		public IEnumerator GetEnumerator()
