@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver
 	}
 
@@ -106,7 +105,7 @@ namespace UnityEngine
 		{
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.GetValue(c) != null || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) {
+					if (f.GetValue(c) != null || !Serialised(f, false)) {
 						continue;
 					}
 					Type ft = f.FieldType;
@@ -156,16 +155,11 @@ namespace UnityEngine
 			if (destroyed || isAsset || !activeInHierarchy) {
 				return;
 			}
-			bool received = false;
 			foreach (Component c in components.ToArray()) {
 				MethodInfo m = c is MonoBehaviour && !c.destroyed ? Player.Message(c.GetType(), methodName) : null;
 				if (m != null) {
-					received = true;
 					Player.Call(c, m, value);
 				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
 	}

@@ -57,18 +57,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Copies a GameObject, or a component's whole GameObject, with all its children and their
-		/// components; references into the copied hierarchy point at the copies.
+		/// Copies a GameObject with all its children and their components; references into the copied
+		/// hierarchy point at the copies.
 		/// </summary>
 		public static Object Instantiate(Object original)
 		{
-			Component comp = original as Component;
-			GameObject source = comp != null ? comp.gameObject : original as GameObject;
-			if (source == null) {
-				Object plain = (Object)original.MemberwiseClone();
-				plain.name = original.name + "(Clone)";
-				return plain;
-			}
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<Component> made = new List<Component>();
 			GameObject copy = CopyTree(source, null, map, made);
@@ -84,7 +78,7 @@ namespace UnityEngine
 					Player.AwakeOne(d);
 				}
 			}
-			return comp != null ? map[comp] : copy;
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> made)
@@ -117,15 +111,20 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != typeof(Component); t = t.BaseType) {
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) {
-						continue;
+					if (Serialised(f, engine)) {
+						f.SetValue(dst, Remap(f.GetValue(src), map));
 					}
-					if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) {
-						continue;
-					}
-					f.SetValue(dst, Remap(f.GetValue(src), map));
 				}
 			}
+		}
+
+		/// <summary>
+		/// What the serialiser keeps: not NonSerialized or readonly; in game types only public and
+		/// [SerializeField] fields.
+		/// </summary>
+		internal static bool Serialised(FieldInfo f, bool engine)
+		{
+			return !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)

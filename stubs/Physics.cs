@@ -95,7 +95,6 @@ namespace UnityEngine
 				Rigidbody body = (Rigidbody)o;
 				Vector3 a = body.acceleration + (body.useGravity ? gravity : Vector3.zero);
 				body.acceleration = Vector3.zero;
-				if (body.isKinematic) continue;
 				if (body.constraints == RigidbodyConstraints.FreezeAll)
 				{
 					body.velocity = Vector3.zero;
@@ -103,7 +102,6 @@ namespace UnityEngine
 					continue;
 				}
 				body.velocity += a * dt;
-				if (body.drag > 0) body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
 				body.transform.position += body.velocity * dt;
 				float w = body.angularVelocity.magnitude;
 				if (w > 0) body.transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, body.angularVelocity) * body.transform.rotation;

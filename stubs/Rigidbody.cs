@@ -6,9 +6,7 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity; // radians a second about a world axis
 		public float mass = 1;
-		public float drag;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		internal Vector3 acceleration; // gathered by AddForce, used up by the next step
 
