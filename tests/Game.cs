@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Xunit;
 
 /// <summary>
 /// Runs the example program as a player would: a fresh process with its own preferences file,
@@ -39,7 +41,16 @@ public class Game
 		}
 		game.Prefs = File.Exists(file) ? File.ReadAllText(file) : string.Empty;
 		File.Delete(file);
+		Assert.DoesNotContain("exception:", game.Output);
 		return game;
+	}
+
+	/// <summary>
+	/// The n-th line that `show name` printed (0 = the first).
+	/// </summary>
+	public string Show(string name, int n = 0)
+	{
+		return Output.Split('\n').Where(l => l.StartsWith(name + ": active")).ElementAt(n).TrimEnd();
 	}
 
 	public bool Has(string text)

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -8,21 +7,6 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-	static Game Run(string commands, string prefs = null, params string[] settings)
-	{
-		Game g = Game.Run(commands, prefs, settings);
-		Assert.DoesNotContain("exception:", g.Output);
-		return g;
-	}
-
-	/// <summary>
-	/// The n-th line that `show name` printed.
-	/// </summary>
-	static string Show(Game g, string name, int n = 0)
-	{
-		return g.Output.Split('\n').Where(l => l.StartsWith(name + ": active")).ElementAt(n).TrimEnd();
-	}
-
 	static string Text(string shown)
 	{
 		return shown.Substring(shown.IndexOf(", text ") + 7);
@@ -33,24 +17,24 @@ public class MenuTests
 	[InlineData("analogue", "Android")]
 	public void IntroControlsOpenTheLevelSelect(string button, string platform)
 	{
-		Game g = Run("frames 30; click " + button + "; frames 30; show intro; click 2; frames 5; show brief; click 1; frames 5; show brief", null, "GAME_PLATFORM", platform);
+		Game g = Game.Run("frames 30; click " + button + "; frames 30; show intro; click 2; frames 5; show brief; click 1; frames 5; show brief", null, "GAME_PLATFORM", platform);
 		Assert.Contains("sound: button", g.Output);
-		Assert.Contains("active False", Show(g, "intro"));
-		Assert.Contains("active False", Show(g, "brief"));
-		Assert.Contains("active True", Show(g, "brief", 1));
+		Assert.Contains("active False", g.Show("intro"));
+		Assert.Contains("active False", g.Show("brief"));
+		Assert.Contains("active True", g.Show("brief", 1));
 		Assert.Equal(platform == "Android", g.Has("toast: Don't forget to rate the game if you enjoy it!"));
 	}
 
 	[Fact]
 	public void LevelSelectLocksPicksUndoesAndUnlocks()
 	{
-		Game g = Run("frames 30; click digital; frames 30; show 1; show 2; click 2; frames 5; show brief; click undo; frames 45; show intro; click digital; frames 30; press F4; frames 2; show 2; click 2; frames 60; show brief_title");
-		Assert.EndsWith("renderer True, material select_blank, collider True", Show(g, "1"));
-		Assert.EndsWith("renderer True, material select_lock, collider False", Show(g, "2"));
-		Assert.Contains("active False", Show(g, "brief"));
-		Assert.Contains("active True", Show(g, "intro"));
-		Assert.EndsWith("renderer False, material select_lock, collider True", Show(g, "2", 1));
-		Assert.EndsWith("text Mission: Sortie 2", Show(g, "brief_title"));
+		Game g = Game.Run("frames 30; click digital; frames 30; show 1; show 2; click 2; frames 5; show brief; click undo; frames 45; show intro; click digital; frames 30; press F4; frames 2; show 2; click 2; frames 60; show brief_title");
+		Assert.EndsWith("renderer True, material select_blank, collider True", g.Show("1"));
+		Assert.EndsWith("renderer True, material select_lock, collider False", g.Show("2"));
+		Assert.Contains("active False", g.Show("brief"));
+		Assert.Contains("active True", g.Show("intro"));
+		Assert.EndsWith("renderer False, material select_lock, collider True", g.Show("2", 1));
+		Assert.EndsWith("text Mission: Sortie 2", g.Show("brief_title"));
 		Assert.Equal("1", g.Pref("levelMax"));
 		Assert.Equal("1", g.Pref("badges_1"));
 	}
@@ -58,11 +42,11 @@ public class MenuTests
 	[Fact]
 	public void BadgesPickTheButtonMaterialAndLock()
 	{
-		Game g = Run("frames 30; click digital; frames 30; show 1; show 2; show 3; show 4; show 5; show 6",
+		Game g = Game.Run("frames 30; click digital; frames 30; show 1; show 2; show 3; show 4; show 5; show 6",
 			"levelMax=5\nbadges_1=4\nbadges_2=3\nbadges_3=2\nbadges_4=1\nbadges_5=7\n");
 		string[] want = { "full, collider True", "two, collider True", "one, collider True", "blank, collider True", "lock, collider True", "lock, collider False" };
 		for (int n = 1; n <= 6; n++) {
-			Assert.EndsWith("material select_" + want[n - 1], Show(g, n.ToString()));
+			Assert.EndsWith("material select_" + want[n - 1], g.Show(n.ToString()));
 		}
 		Assert.Equal("4", g.Pref("badges_1"));
 		Assert.Equal("5", g.Pref("levelMax"));
@@ -71,11 +55,11 @@ public class MenuTests
 	[Fact]
 	public void BriefTypesWrapsAndGoLoadsTheLevel()
 	{
-		Game g = Run(Game.Brief(1) + "; show brief_text; frames 500; show brief_title; show brief_text; click go; frames 3; show loading; show brief");
-		string early = Text(Show(g, "brief_text")), text = Text(Show(g, "brief_text", 1));
+		Game g = Game.Run(Game.Brief(1) + "; show brief_text; frames 500; show brief_title; show brief_text; click go; frames 3; show loading; show brief");
+		string early = Text(g.Show("brief_text")), text = Text(g.Show("brief_text", 1));
 		Assert.InRange(early.Length, 1, 40);
 		Assert.StartsWith(early, text);
-		Assert.EndsWith("text Mission: Sortie 1", Show(g, "brief_title"));
+		Assert.EndsWith("text Mission: Sortie 1", g.Show("brief_title"));
 		string[] lines = text.Split(new[] { "\\n" }, System.StringSplitOptions.None);
 		Assert.True(lines.Length > 1);
 		for (int i = 0; i < lines.Length; i++) {
@@ -86,15 +70,15 @@ public class MenuTests
 			}
 		}
 		Assert.Equal(text.Replace("\\n", "").Length, g.Count("sound: typewriter"));
-		Assert.Contains("active True", Show(g, "loading"));
-		Assert.Contains("active False", Show(g, "brief"));
+		Assert.Contains("active True", g.Show("loading"));
+		Assert.Contains("active False", g.Show("brief"));
 	}
 
 	[Fact]
 	public void BriefTypingWaitsBehindTheBackScreen()
 	{
-		Game g = Run(Game.Brief(1) + "; press Escape; frames 5; show brief_text; frames 100; show brief_text; click continue; frames 60; show brief_text");
-		string a = Text(Show(g, "brief_text")), b = Text(Show(g, "brief_text", 1)), c = Text(Show(g, "brief_text", 2));
+		Game g = Game.Run(Game.Brief(1) + "; press Escape; frames 5; show brief_text; frames 100; show brief_text; click continue; frames 60; show brief_text");
+		string a = Text(g.Show("brief_text")), b = Text(g.Show("brief_text", 1)), c = Text(g.Show("brief_text", 2));
 		Assert.Equal(a, b);
 		Assert.StartsWith(b, c);
 		Assert.True(c.Length > b.Length + 10);
@@ -103,11 +87,11 @@ public class MenuTests
 	[Fact]
 	public void ButtonsTakeNoClickOrKeyInTheirFirst20Frames()
 	{
-		Game g = Run("frames 10; click digital; frames 2; show levelselect; frames 20; click digital; frames 2; show levelselect; click 1; press Return; frames 5; show loading; frames 20; press Return; frames 2; show loading");
-		Assert.Contains("active False", Show(g, "levelselect"));
-		Assert.Contains("active True", Show(g, "levelselect", 1));
-		Assert.Contains("active False", Show(g, "loading"));
-		Assert.Contains("active True", Show(g, "loading", 1));
+		Game g = Game.Run("frames 10; click digital; frames 2; show levelselect; frames 20; click digital; frames 2; show levelselect; click 1; press Return; frames 5; show loading; frames 20; press Return; frames 2; show loading");
+		Assert.Contains("active False", g.Show("levelselect"));
+		Assert.Contains("active True", g.Show("levelselect", 1));
+		Assert.Contains("active False", g.Show("loading"));
+		Assert.Contains("active True", g.Show("loading", 1));
 	}
 
 	[Theory]
@@ -115,25 +99,25 @@ public class MenuTests
 	[InlineData("", false)]
 	public void UndoSequenceTurnsMoreGamesIntoTestingMode(string more, bool testing)
 	{
-		Game g = Run("frames 30; click digital; frames 30; click undo; frames 45; " + more + "click moregames; frames 5; click digital; frames 30; show 5");
+		Game g = Game.Run("frames 30; click digital; frames 30; click undo; frames 45; " + more + "click moregames; frames 5; click digital; frames 30; show 5");
 		Assert.Equal(!testing, g.Has("url: market://search?q=pub:"));
-		Assert.EndsWith(testing ? "renderer False, material select_lock, collider True" : "renderer True, material select_lock, collider False", Show(g, "5"));
+		Assert.EndsWith(testing ? "renderer False, material select_lock, collider True" : "renderer True, material select_lock, collider False", g.Show("5"));
 	}
 
 	[Fact]
 	public void DebugKeysWipePrefsLogControlsAndTest()
 	{
-		Game g = Run("frames 30; press F9; press F8; click digital; frames 30; show 5; click undo; frames 45; press F6; click analogue; frames 30; show 5; press F8; click 4; frames 30; press Return; frames 300; click radar; frames 30; show body",
+		Game g = Game.Run("frames 30; press F9; press F8; click digital; frames 30; show 5; click undo; frames 45; press F6; click analogue; frames 30; show 5; press F8; click 4; frames 30; press Return; frames 300; click radar; frames 30; show body",
 			"levelMax=5\nbadges_5=2\n");
 		Assert.Contains("log: ANALOGUE False", g.Output);
 		Assert.Contains("log: ANALOGUE True", g.Output);
-		Assert.EndsWith("renderer True, material select_lock, collider False", Show(g, "5"));
-		Assert.EndsWith("renderer False, material select_lock, collider True", Show(g, "5", 1));
+		Assert.EndsWith("renderer True, material select_lock, collider False", g.Show("5"));
+		Assert.EndsWith("renderer False, material select_lock, collider True", g.Show("5", 1));
 		Assert.Null(g.Pref("badges_5"));
 		Assert.Null(g.Pref("numLoads"));
 		Assert.Equal("1", g.Pref("levelMax"));
 		// In testing mode a click on the radar boosts the engine.
-		string z = Regex.Match(Show(g, "body"), @"position \([^,]+, [^,]+, ([-\d.]+)\)").Groups[1].Value;
+		string z = Regex.Match(g.Show("body"), @"position \([^,]+, [^,]+, ([-\d.]+)\)").Groups[1].Value;
 		Assert.True(float.Parse(z, CultureInfo.InvariantCulture) > 1, z);
 	}
 }

@@ -11,7 +11,6 @@ public class SceneTests
 	static Game Level7(string commands, string before = "")
 	{
 		Game g = Game.Run(before + Game.Start(7) + "; " + commands, "levelMax=20\nbadges_7=1\n");
-		Assert.DoesNotContain("exception:", g.Output);
 		return g;
 	}
 
