@@ -11,7 +11,6 @@ static class Program
 	{
 		Player.PrefsPath = Setting("GAME_PREFS", "game.prefs");
 		Player.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Setting("GAME_PLATFORM", "WindowsPlayer"));
-		Player.PickedDate = DateTime.Parse(Setting("GAME_DATE", "2013-06-01"));
 		Player.BundleIdentifier = Setting("GAME_BUNDLE", Player.BundleIdentifier);
 
 		Player.RegisterScene(0, () => new GameObject("loading").AddComponent<LoadingScript>());
@@ -60,15 +59,41 @@ static class Program
 		case "press": Player.SetKey(Key(arg), true); Frames(1); Player.SetKey(Key(arg), false); break;
 		case "hold": Player.SetKey(Key(arg), true); break;
 		case "release": Player.SetKey(Key(arg), false); break;
-		case "mouse": Player.SetMouse(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0)); break;
-		case "down": Player.SetMouseButton(0, true); break;
-		case "up": Player.SetMouseButton(0, false); break;
+		case "mouse": Mouse(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0)); break;
+		case "down": Button(true); break;
+		case "up": Button(false); break;
 		case "click": Click(arg); break;
 		case "screen": Screen(); break;
 		case "show": Show(arg); break;
 		case "prefs": Console.Write(Player.PrefsText()); break;
 		case "quit": Player.Quitting = true; break;
 		default: Console.WriteLine("unknown command: " + w[0]); break;
+		}
+	}
+
+	static bool touching;
+
+	/// <summary>
+	/// On a phone a held touch moves with the mouse.
+	/// </summary>
+	static void Mouse(Vector3 p)
+	{
+		Player.SetMouse(p);
+		if (touching) {
+			Player.SetTouches(new Touch { position = p, phase = TouchPhase.Stationary });
+		}
+	}
+
+	/// <summary>
+	/// The mouse button, or on a phone one touch at the mouse position.
+	/// </summary>
+	static void Button(bool held)
+	{
+		if (!Persistent.isMobile()) {
+			Player.SetMouseButton(0, held);
+		} else if (held != touching) {
+			touching = held;
+			Player.SetTouches(held ? new[] { new Touch { position = Input.mousePosition, phase = TouchPhase.Began } } : new Touch[0]);
 		}
 	}
 
@@ -126,6 +151,9 @@ static class Program
 			Rect r = go.guiTexture.pixelInset;
 			Vector3 t = go.transform.position;
 			p = new Vector3(t.x * UnityEngine.Screen.width + r.x + r.width / 2, t.y * UnityEngine.Screen.height + r.y + r.height / 2, 0);
+		} else if (Camera.main == null) {
+			Console.WriteLine("can't click " + name + " now: no main camera shows it");
+			return;
 		} else {
 			p = Camera.main.WorldToScreenPoint(go.collider.bounds.center);
 		}

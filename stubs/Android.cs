@@ -1,7 +1,5 @@
-// Part of the plain engine stand-in: stands in for the Android Java interop; there is no Java VM, so it models only the activity, strings, toasts and date pickers that the game calls.
+// Part of the plain engine stand-in: stands in for the Android Java interop; there is no Java VM, so it models only the activity, strings and toasts that the game calls.
 using System;
-using System.Globalization;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,8 +17,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The activity runs a runnable at once; a toast's show prints it; a date picker's show
-		/// prints its preset and answers through its listener's onDateSet.
+		/// The activity runs a runnable at once; a toast's show prints it.
 		/// </summary>
 		public void Call(string methodName, params object[] args)
 		{
@@ -28,12 +25,6 @@ namespace UnityEngine
 				((AndroidJavaRunnable)args[0])();
 			} else if (methodName == "show" && className == "android.widget.Toast") {
 				Console.WriteLine("toast: " + Text(this.args[1]));
-			} else if (methodName == "show" && className == "android.app.DatePickerDialog") {
-				DateTime preset = new DateTime((int)this.args[2], (int)this.args[3] + 1, (int)this.args[4]);
-				Console.WriteLine("date picker: " + preset.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-				DateTime picked = Player.PickedDate == default(DateTime) ? preset : Player.PickedDate;
-				MethodInfo m = this.args[1].GetType().GetMethod("onDateSet", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				m.Invoke(this.args[1], new object[] { null, picked.Year, picked.Month - 1, picked.Day });
 			}
 		}
 

@@ -68,10 +68,19 @@ namespace UnityEngine
 			buttons[button] = isHeld;
 		}
 
+		/// <summary>
+		/// On a phone the first touch also drives the mouse: its position, and the button held while it lasts.
+		/// </summary>
 		internal static void SetTouches(Touch[] touches)
 		{
 			current = (Touch[])touches.Clone();
 			freshTouches = true;
+			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
+				if (touches.Length > 0) {
+					mousePosition = touches[0].position;
+				}
+				buttons[0] = touches.Length > 0;
+			}
 		}
 
 		/// <summary>

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static string PrefsPath;
 		public static RuntimePlatform Platform = RuntimePlatform.WindowsPlayer;
 		public static string BundleIdentifier = "com.example.seaplane";
-		public static DateTime PickedDate;
 		public static bool Quitting;
 
 		static Dictionary<int, Action> scenes = new Dictionary<int, Action>();

@@ -88,15 +88,19 @@ public class FlightTests
 	}
 
 	[Theory]
-	[InlineData("digital", 18, 25)]
-	[InlineData("analogue", 8, 14)]
-	public void OnScreenLeverAndStickFly(string controls, float minPitch, float maxPitch)
+	[InlineData("digital", 18, 25, "WindowsPlayer")]
+	[InlineData("analogue", 8, 14, "WindowsPlayer")]
+	[InlineData("digital", 18, 25, "Android")]
+	public void OnScreenLeverStickAndSoldierButtonFly(string controls, float minPitch, float maxPitch, string platform)
 	{
-		Game g = Game.Run("frames 30; click " + controls + "; frames 30; click 4; frames 30; press Return; frames 300; mouse 744 195; down; frames 5; press T; frames 55; up; mouse 96 66; down; frames 120; show body; up", L4);
+		Game g = Game.Run("frames 30; click " + controls + "; frames 30; click 4; frames 30; press Return; frames 300; mouse 744 195; down; frames 5; press T; frames 55; up; mouse 96 66; down; frames 120; show body; up; mouse 720 240; down; frames 60; show body; show Main Camera; up", L4, "GAME_PLATFORM", platform);
 		string body = g.Show("body");
 		Assert.True(Vec(body, "position")[1] > 1.5f);
 		// Pulled halfway back: digital pulls fully (25 degrees), analogue half.
 		Assert.InRange(-Signed(Vec(body, "rotation")[0]), minPitch, maxPitch);
+		// The soldier button held brings the camera up and forward to the drop camera.
+		float[] plane = Vec(g.Show("body", 1), "position"), cam = Vec(g.Show("Main Camera"), "position");
+		Assert.True(cam[1] > plane[1] && cam[2] > plane[2] - 8.5f, cam[1] + " " + cam[2]);
 	}
 
 	[Fact]

@@ -26,6 +26,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void OnAPhoneUndoReturnsToTheIntro()
+	{
+		Game g = Game.Run("frames 30; click digital; frames 30; click undo; frames 5; show intro; show levelselect", null, "GAME_PLATFORM", "Android");
+		Assert.Contains("active True", g.Show("intro"));
+		Assert.Contains("active False", g.Show("levelselect"));
+	}
+
+	[Fact]
+	public void ALevelBehindTheBackScreenCantBeClicked()
+	{
+		Game g = Game.Run("frames 120; click digital; frames 60; press Escape; frames 30; click 1; click continue; frames 60; click 1; frames 60; show brief_title");
+		Assert.Contains("can't click 1 now", g.Output);
+		Assert.EndsWith("text Mission: Sortie 1", g.Show("brief_title"));
+		Assert.Equal("1", g.Pref("numLoads"));
+	}
+
+	[Fact]
 	public void LevelSelectLocksPicksUndoesAndUnlocks()
 	{
 		Game g = Game.Run("frames 30; click digital; frames 30; show 1; show 2; click 2; frames 5; show brief; click undo; frames 45; show intro; click digital; frames 30; press F4; frames 2; show 2; click 2; frames 60; show brief_title");
