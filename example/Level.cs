@@ -65,19 +65,19 @@ static class Level
 	}
 
 	/// <summary>
-	/// A boarding zone centred at the height of the resting plane's body, with two beacons.
+	/// A boarding zone centred at the height of the resting plane's body, with two beacons; the zone
+	/// itself is the beacon on the radar.
 	/// </summary>
 	static void Zone(string name, GameObject root, float z, string tag)
 	{
 		GameObject zone = Make.Obj(name, root, new Vector3(0, 0.4f, z));
 		zone.tag = tag;
 		Make.Box(zone, new Vector3(6, 3, 6), true);
+		zone.AddComponent<LoopScript>().isBeacon = true;
 		BoardingTriggers triggers = zone.AddComponent<BoardingTriggers>();
 		triggers.beacons = new GameObject[2];
 		for (int i = 0; i < 2; i++) {
-			GameObject beacon = Make.Mesh(name + "_beacon_" + i, zone, new Vector3(i * 6 - 3, -0.4f, 0), "beacon");
-			beacon.AddComponent<LoopScript>().isBeacon = true;
-			triggers.beacons[i] = beacon;
+			triggers.beacons[i] = Make.Mesh(name + "_beacon_" + i, zone, new Vector3(i * 6 - 3, -0.4f, 0), "beacon");
 		}
 	}
 }

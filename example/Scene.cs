@@ -31,7 +31,9 @@ static class Scene
 		loops.mat_loop_disabled = Make.Mat("loop_disabled");
 
 		MeshRadar radar = Make.Mesh("radar", null, Vector3.zero, "radar").AddComponent<MeshRadar>();
-		Make.Box(radar.gameObject, new Vector3(0.1f, 0.1f, 0.01f));
+		// The testing-mode click raycasts for the radar; the plane passes through it.
+		Make.Box(radar.gameObject, new Vector3(0.1f, 0.1f, 0.01f), true);
+		radar.gameObject.tag = "IgnorePlane";
 		radar.MainCamera = cam;
 		radar.mat_yellow = Make.Mat("dot_yellow");
 		radar.mat_green = Make.Mat("dot_green");

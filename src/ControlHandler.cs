@@ -130,11 +130,20 @@ public class ControlHandler : MonoBehaviour {
 		setShown(false);
 	}
 
+	/// <summary>
+	/// The reverse switch goes with the controls, shown the way the plane is going.
+	/// </summary>
 	static void setShown(bool shown){
 		if(self != null){
 			self.stick.gameObject.SetActive(shown);
 			self.lever.gameObject.SetActive(shown);
 			self.brake.gameObject.SetActive(shown);
+		}
+		if(shown){
+			BatteryIndicator.force_update();
+		}else if(BatteryIndicator.self != null){
+			BatteryIndicator.self.indicator_on.gameObject.SetActive(false);
+			BatteryIndicator.self.indicator_off.gameObject.SetActive(false);
 		}
 	}
 }

@@ -47,6 +47,7 @@ public class FlightTests
 		Assert.Contains("texture stick", g.Output);
 		Assert.Contains("texture lever", g.Output);
 		Assert.Contains("texture brake", g.Output);
+		Assert.Contains("texture forward", g.Output);
 		Assert.Contains("sound: engine", g.Output);
 		Assert.Equal("1", g.Pref("numPlays"));
 	}

@@ -165,8 +165,10 @@ public class LevelTests
 	[Fact]
 	public void LevelPassedSavesStarsAndGoesOn()
 	{
-		Game g = Level(7, Rings + "; " + Pickup + "; " + Exit + "; screen; click next; frames 30; screen", "levelMax=7\nbadges_7=1\n");
+		Game g = Level(7, Rings + "; " + Pickup + "; show radarsphere; " + Exit + "; screen; click next; frames 30; screen", "levelMax=7\nbadges_7=1\n");
 		Assert.Equal(3, g.Count("sound: pop"));
+		// The rings and the pickup zone are off the radar; the target's dot is left.
+		Assert.EndsWith("material dot_red", g.Show("radarsphere"));
 		Assert.Contains("text win_text: Full completion!", g.Output);
 		Assert.Contains("texture left_wing", g.Output);
 		Assert.Contains("texture right_wing", g.Output);
@@ -177,6 +179,7 @@ public class LevelTests
 		Assert.Contains("ad: large", next);
 		Assert.Contains("text brief_title: Mission:", next);
 		Assert.Contains("texture go", next);
+		Assert.DoesNotContain("texture forward", next);
 	}
 
 	[Theory]
