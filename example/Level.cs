@@ -1,6 +1,8 @@
 // One builder for every level prefab "lev_1" to "lev_20", laid out along +z: start, three rings on
 // the take-off run, the pickup zone with a soldier and a jeep, a strip of water, the target, the
 // exit zone and, past it, the no-fly zone; with a coin, a billboard and a boat beside the run.
+// Levels 1 and 2 go on past the pickup zone to ring 6, which their "Start reducing speed!" hint
+// waits for, along the climb out; their target and exit zone stand past the last ring.
 using UnityEngine;
 
 static class Level
@@ -19,13 +21,16 @@ static class Level
 		startTrigger.AddComponent<StartTrigger>();
 		Make.Box(startTrigger, new Vector3(4, 2, 4), true);
 
-		for (int id = 0; id < 3; id++) {
-			GameObject ring = Make.Obj("ring_" + id, root, new Vector3(0, 1.5f, 8 + 6 * id));
+		bool climbOut = n <= 2;
+		Vector3[] climb = { new Vector3(0, 2.5f, 50), new Vector3(0, 5, 60), new Vector3(0, 6, 70), new Vector3(0, 6, 84) };
+		int last = climbOut ? 6 : 2;
+		for (int id = 0; id <= last; id++) {
+			GameObject ring = Make.Obj("ring_" + id, root, id < 3 ? new Vector3(0, 1.5f, 8 + 6 * id) : climb[id - 3]);
 			ring.tag = "HoopTrigger";
 			Make.Box(ring, new Vector3(4, 3, 0.5f), true);
 			LoopScript loop = ring.AddComponent<LoopScript>();
 			loop.id = id;
-			loop.isLast = id == 2;
+			loop.isLast = id == last;
 			loop.innerRing = Make.Mesh("inner", ring, Vector3.zero, "ring_inner");
 			Make.Mesh("arrow", loop.innerRing, Vector3.zero, "ring_arrow");
 			loop.outerRing = Make.Mesh("outer", ring, Vector3.zero, "ring_outer");
@@ -38,11 +43,11 @@ static class Level
 		Make.Obj("jeepspawn", root, new Vector3(-3, 0.2f, 30)).AddComponent<SimpleJeep>();
 
 		// On level 5 the target stands on the take-off run, so taxiing on runs into it.
-		GameObject target = Make.Mesh("target", root, new Vector3(n == 5 ? 0 : 2, 0.5f, 60), "target");
+		GameObject target = Make.Mesh("target", root, new Vector3(n == 5 ? 0 : 2, 0.5f, climbOut ? 100 : 60), "target");
 		Make.Box(target, Vector3.one);
 		target.AddComponent<Explodable>().isTarget = true;
 
-		Zone("exit_zone", root, 90, "Boarding_2");
+		Zone("exit_zone", root, climbOut ? 115 : 90, "Boarding_2");
 		GameObject noFly = Make.Obj("nofly", root, new Vector3(0, 5, 160));
 		noFly.tag = "OOBTrigger";
 		Make.Box(noFly, new Vector3(60, 20, 20), true);

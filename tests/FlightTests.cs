@@ -43,7 +43,7 @@ public class FlightTests
 		foreach (string gauge in new[] { "radar", "speed", "altitude" }) {
 			Assert.Contains("active True", g.Show(gauge, gauge == "radar" ? 1 : 0));
 		}
-		Assert.Matches(@"text hud: Waypoints: 0/3\t Time: \d+s\\nTargets: 0/1", g.Output);
+		Assert.Matches(@"text hud: Waypoints: 0/7\t Time: \d+s\\nTargets: 0/1", g.Output);
 		Assert.Contains("texture stick", g.Output);
 		Assert.Contains("texture lever", g.Output);
 		Assert.Contains("texture brake", g.Output);

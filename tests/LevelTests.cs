@@ -61,11 +61,11 @@ public class LevelTests
 	{
 		Game g = Level(1, "show outer; screen; hold W; frames 600; show outer; show inner; screen");
 		Assert.Matches(@"outer: active True, position \(0\.0, 1\.5, 8\.0\).*loop_enabled", g.Output);
-		Assert.Contains("Waypoints: 0/3", g.Output);
+		Assert.Contains("Waypoints: 0/7", g.Output);
 		Assert.Equal(1, g.Count("sound: pop"));
 		Assert.Matches(@"outer: active True, position \(0\.0, 1\.5, 14\.0\).*loop_enabled", g.Output);
 		Assert.Matches(@"inner: active True, position \(0\.0, 1\.5, 8\.0\).*loop_disabled", g.Output);
-		Assert.Contains("text hud: Waypoints: 1/3", g.After("outer: active True, position (0.0, 1.5, 14.0)"));
+		Assert.Contains("text hud: Waypoints: 1/7", g.After("outer: active True, position (0.0, 1.5, 14.0)"));
 	}
 
 	[Fact]
@@ -260,6 +260,21 @@ public class LevelTests
 		Game g = Level(7, "press Escape; frames 5; press Escape; frames 5; show continue; frames 30; press Escape; frames 5; show continue");
 		InOrder(g, "continue: active True", "continue: active False");
 		Assert.Equal(1, g.Count("Menu Closed"));
+	}
+
+	[Theory]
+	[InlineData(1, "badges_1=1\nhasViewedLevel1=1\n", "hold S; frames 50; release S; frames 2; show hint; frames 560; press G; frames 300")]
+	[InlineData(2, "levelMax=2\nbadges_2=1\n", "hold S; frames 70; release S; frames 2; show hint; frames 200; hold UpArrow; frames 30; release UpArrow; frames 1100; click forward; frames 300")]
+	public void ClimbOutRingsAskToReduceSpeedAndTheLevelStillCompletes(int n, string prefs, string finish)
+	{
+		// Plain controls: taxi through rings 0 to 2, stop in the pickup zone, take off through rings 3 to 5.
+		Game g = Level(n, "frames 70; hold W; frames 1020; release W; frames 200; hold W; frames 480; hold DownArrow; frames 240; release DownArrow;"
+			+ " frames 560; screen; show body; frames 60; show body; show hint; release W; " + finish + "; screen", prefs);
+		Assert.Contains("text hud: Waypoints: 6/7", g.Output);
+		Assert.Equal(g.Show("body"), g.Show("body", 1));
+		Assert.EndsWith("text Start reducing speed!", g.Show("hint"));
+		Assert.Contains("active False", g.Show("hint", 1));
+		Assert.Contains("text win_text: Full completion!", g.Output);
 	}
 
 	[Fact]
