@@ -11,9 +11,12 @@ static class Level
 	{
 		GameObject root = Make.Obj("lev_" + n, null, Vector3.zero);
 		root.AddComponent<LevelScript>();
-		Ground("ground", root, 8, 56, "Untagged", 10);
-		Ground("water", root, 41, 10, "Water", 4);
-		Ground("ground_far", root, 123, 154, "Untagged", 10);
+		Ground("ground", root, 90, 220, "Untagged", 10);
+		// The water lies on the ground as a trigger a hair above it: the wheels roll on one level
+		// surface, and their rays down find the water first.
+		BoxCollider water = Ground("water", root, 41, 10, "Water", 4);
+		water.isTrigger = true;
+		water.center = new Vector3(0, 0.01f, 0);
 
 		Make.Mesh("start", root, Vector3.zero, "start_marker").AddComponent<StartPoint>();
 		GameObject startTrigger = Make.Obj("starttrigger", root, new Vector3(0, 1, 0));
@@ -61,12 +64,12 @@ static class Level
 	/// <summary>
 	/// A solid slab 60 wide whose top is at y 0, from z - length/2 to z + length/2.
 	/// </summary>
-	static void Ground(string name, GameObject root, float z, float length, string tag, int layer)
+	static BoxCollider Ground(string name, GameObject root, float z, float length, string tag, int layer)
 	{
 		GameObject go = Make.Mesh(name, root, new Vector3(0, -0.5f, z), name);
 		go.tag = tag;
 		go.layer = layer;
-		Make.Box(go, new Vector3(60, 1, length));
+		return Make.Box(go, new Vector3(60, 1, length));
 	}
 
 	/// <summary>

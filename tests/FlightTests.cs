@@ -120,6 +120,13 @@ public class FlightTests
 	}
 
 	[Fact]
+	public void SlowReverseRollsOffTheWaterOntoTheGround()
+	{
+		Game g = Game.Run(Game.Start(4) + "; hold W; frames 1300; release W; hold X; frames 300; release X; click forward; frames 2400; show body", L4);
+		Assert.True(Vec(g.Show("body"), "position")[2] < 32);
+	}
+
+	[Fact]
 	public void HudShowsDotsToastsSoldiersDropLightsNeedlesAndHides()
 	{
 		Game g = Game.Run(Game.Start(4) + "; show radarsphere; press G; frames 2; show toast; hold B; frames 200; release B; frames 800; show soldiers_1; show drop_off; hold W; press T; frames 40; hold DownArrow; frames 80; release DownArrow; show speed_needle; show altitude_needle; show drop_on; press G; frames 5; show soldiers_1; show wait_0; press F7; frames 2; show radar; show hud; show stick; press F7; frames 2; show radar; show hud; show stick", L4);
