@@ -157,19 +157,11 @@ static class Program
 		} else {
 			p = Camera.main.WorldToScreenPoint(go.collider.bounds.center);
 		}
-		if (Persistent.isMobile()) {
-			Frames(1);
-			Player.SetTouches(new Touch { position = p, phase = TouchPhase.Began });
-			Frames(1);
-			Player.SetTouches();
-			Frames(1);
-			return;
-		}
-		Player.SetMouse(p);
+		Mouse(p);
 		Frames(1);
-		Player.SetMouseButton(0, true);
+		Button(true);
 		Frames(1);
-		Player.SetMouseButton(0, false);
+		Button(false);
 		Frames(1);
 	}
 
