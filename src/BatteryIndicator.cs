@@ -97,7 +97,7 @@ public class BatteryIndicator : MonoBehaviour {
 			finger_down_on_soldiers = -1;
 		}
 
-		if(clickSoldiers.clicked() || Input.GetKey(KeyCode.G)) {
+		if(clickSoldiers.clicked() || Input.GetKeyDown(KeyCode.G)) {
 			Motorcycle_Controller.attemptMissileDrop();
 			SoundHandler.playClip(SoundHandler.self.clip_typewriter);
 			waitingOnInstructorClick = false;

@@ -159,7 +159,7 @@ public class CameraFollow2D : MonoBehaviour {
 		Vector3 direction = tracking - tracked;
 
 		float yaw = (Mathf.Atan2(direction.z, direction.x) * Mathf.Rad2Deg * -1 )-  90;
-		float pitch = (Mathf.Atan2(direction.y, direction.magnitude) * Mathf.Rad2Deg);
+		float pitch = (Mathf.Atan2(direction.y, new Vector2(direction.x, direction.z).magnitude) * Mathf.Rad2Deg);
 
 		// Unwraps the yaw so the step taken is always the short way round.
 		if(yaw - lerpYaw > 180) {

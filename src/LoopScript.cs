@@ -122,8 +122,8 @@ public class LoopScript : MonoBehaviour
         if (outerRing)
         {
             outerRing.SetActive(false);
-            // Unlike activateMe, this does not check for a missing renderer or LoopManager.
-            outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
+            if (outerRing.renderer && LoopManager.self)
+                outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
         }
 
         if (innerRing)

@@ -108,9 +108,8 @@ public class Menu_LevelSelect : MonoBehaviour {
 			if(touch.phase == TouchPhase.Began){
 				ray = Camera.main.ScreenPointToRay(touch.position);
 				RaycastHit touchHit;
-				// Touch hits have no "undo" or renderer check, so any collider hit must have a
-				// numeric name.
-				if(Physics.Raycast(ray, out touchHit) && touchHit.collider != null){
+				// "undo" is left to the mouse branch, which a touch also drives.
+				if(Physics.Raycast(ray, out touchHit) && touchHit.collider != null && touchHit.collider.gameObject.name != "undo"){
 					int level = int.Parse(touchHit.collider.gameObject.name);
 					LoadLevel(level,true);
 				}
@@ -321,9 +320,8 @@ public class Menu_LevelSelect : MonoBehaviour {
 		if(Motorcycle_Controller.timeLeft > 0){stars++;}
 		// A saved rating is only raised, never lowered.
 		if(stars > PlayerPrefs.GetInt("badges_"+currentLevelID)){PlayerPrefs.SetInt("badges_"+currentLevelID,stars);}
-		// Badge 1 marks the next level as unlocked but unrated; this overwrites any rating it
-		// already has.
-		PlayerPrefs.SetInt("badges_"+(currentLevelID+1).ToString(),1);
+		// Badge 1 marks the next level as unlocked but unrated; a rating it already has is kept.
+		if(PlayerPrefs.GetInt("badges_"+(currentLevelID+1).ToString()) < 1){PlayerPrefs.SetInt("badges_"+(currentLevelID+1).ToString(),1);}
 	}
 
 	public static void LevelCrash(){

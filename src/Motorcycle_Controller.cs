@@ -394,7 +394,7 @@ public class Motorcycle_Controller : MonoBehaviour
     {
         if (projector)
         {
-            projector.transform.eulerAngles = new Vector3(90, body.transform.rotation.y, 0);
+            projector.transform.eulerAngles = new Vector3(90, body.transform.eulerAngles.y, 0);
         }
 
         if (isGoodToGo())
@@ -1064,11 +1064,11 @@ public class Motorcycle_Controller : MonoBehaviour
             if (zRot < -2 || zRot > 2)
             {
                 float temp = zRot / 180f;
-                if (temp < 0 && temp > -0.2f)
+                if (temp < 0 && temp > -0.1f)
                 {
                     temp = -0.1f;
                 }
-                if (temp > 0 && temp < 0.2f)
+                if (temp > 0 && temp < 0.1f)
                 {
                     temp = 0.1f;
                 }
@@ -1078,11 +1078,11 @@ public class Motorcycle_Controller : MonoBehaviour
             if (xRot < -2 || xRot > 2)
             {
                 float temp = xRot / 180f;
-                if (temp < 0 && temp > -0.2f)
+                if (temp < 0 && temp > -0.1f)
                 {
                     temp = -0.1f;
                 }
-                if (temp > 0 && temp < 0.2f)
+                if (temp > 0 && temp < 0.1f)
                 {
                     temp = 0.1f;
 

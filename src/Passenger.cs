@@ -94,11 +94,11 @@ public class Passenger : MonoBehaviour
 		}
 		if (inCurrent > 90f && inTarget < -90f) {
 			result = 1f;
-			this.magni = Mathf.Abs (inTarget - 360f - inCurrent);
+			this.magni = Mathf.Abs (inTarget + 360f - inCurrent);
 		}
 		if (inCurrent < -90f && inTarget > 90f) {
 			result = -1f;
-			this.magni = Mathf.Abs (inTarget + 360f - inCurrent);
+			this.magni = Mathf.Abs (inTarget - 360f - inCurrent);
 		}
 		return result;
 	}

@@ -233,7 +233,9 @@ public class Persistent : MonoBehaviour
 			Persistent.hideItem (Persistent.self.velo_quad);
 			Persistent.hideItem (Persistent.self.altimeter_quad);
 			Persistent.hideItem (GameObject.Find ("menu_instruction"));
-			Persistent.hideItem (Menu_LevelSelect.self.moreGamesButton.gameObject);
+			if (Menu_LevelSelect.self != null) {
+				Persistent.hideItem (Menu_LevelSelect.self.moreGamesButton.gameObject);
+			}
 			if (iPhoneTextCS.self != null) {
 				Persistent.hideItem (iPhoneTextCS.self.gameObject);
 			}

@@ -76,7 +76,7 @@ public class PoolManager : MonoBehaviour
 				if (PoolManager.pooledObjects [0] != null) {
 					while (PoolManager.pooledObjects[0].Count > 0) {
 						if (PoolManager.pooledObjects [0] [0] != null) {
-							PoolManager.killGameObject (PoolManager.pooledObjects [0] [0], false);
+							UnityEngine.Object.DestroyImmediate (PoolManager.pooledObjects [0] [0]);
 						}
 						PoolManager.pooledObjects [0].RemoveAt (0);
 					}
@@ -183,7 +183,7 @@ public class PoolManager : MonoBehaviour
 	{
 		if (inObj != null) {
 			string text = inObj.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
-			int num = PoolManager.pooledNames.IndexOf (text);
+			int num = PoolManager.pooledNames == null ? -1 : PoolManager.pooledNames.IndexOf (text);
 			if (num <= -1) {
 				UnityEngine.Object.DestroyImmediate (inObj);
 				return;

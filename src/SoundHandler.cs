@@ -57,21 +57,29 @@ public class SoundHandler : MonoBehaviour
 	/// </summary>
 	public static void pauseAll ()
 	{
-		foreach (AudioSource current in SoundHandler.sources) {
-			current.pitch = 0f;
+		if (SoundHandler.sources != null) {
+			foreach (AudioSource current in SoundHandler.sources) {
+				current.pitch = 0f;
+			}
 		}
-		foreach (AudioSource current2 in SoundHandler.chatterSources) {
-			current2.pitch = 0f;
+		if (SoundHandler.chatterSources != null) {
+			foreach (AudioSource current2 in SoundHandler.chatterSources) {
+				current2.pitch = 0f;
+			}
 		}
 	}
 
 	public static void unPauseAll ()
 	{
-		foreach (AudioSource current in SoundHandler.sources) {
-			current.pitch = 1f;
+		if (SoundHandler.sources != null) {
+			foreach (AudioSource current in SoundHandler.sources) {
+				current.pitch = 1f;
+			}
 		}
-		foreach (AudioSource current2 in SoundHandler.chatterSources) {
-			current2.pitch = 1f;
+		if (SoundHandler.chatterSources != null) {
+			foreach (AudioSource current2 in SoundHandler.chatterSources) {
+				current2.pitch = 1f;
+			}
 		}
 	}
 

@@ -25,11 +25,11 @@ public class SubText : MonoBehaviour
 		// The sibling has the same parent, so it moves with the main text but is a separate
 		// object.
 		GameObject gameObject = new GameObject ("sub");
-		gameObject.transform.localPosition = base.transform.localPosition;
-		gameObject.transform.localScale = base.transform.localScale;
 		if (base.transform.parent != null) {
 			gameObject.transform.parent = base.transform.parent;
 		}
+		gameObject.transform.localPosition = base.transform.localPosition;
+		gameObject.transform.localScale = base.transform.localScale;
 		this.text_sub = gameObject.AddComponent<GUIText> ();
 		this.text_sub.text = this.text_main.text;
 		this.text_sub.anchor = this.text_main.anchor;

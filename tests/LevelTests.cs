@@ -97,6 +97,18 @@ public class LevelTests
 		Assert.Equal("1", g.Pref("hasViewedLevel1"));
 	}
 
+	[Fact]
+	public void JeepTurnsTheShortWayAcrossTheSeam()
+	{
+		// With the plane turned round, the jeep turns from heading 66 to 180 and on over the seam.
+		Game g = Level(7, "press Y; frames 5; hold B; frames 3; release B; frames 325; " + string.Concat(Enumerable.Repeat("frames 3; show jeep(Clone); ", 25)));
+		List<float> yaw = Regex.Matches(g.Output, @"jeep\(Clone\): active True, position \([^)]*\), rotation \([^,]*, ([\d.]+)").Select(m => float.Parse(m.Groups[1].Value)).ToList();
+		Assert.Equal(25, yaw.Count);
+		Assert.Contains(yaw, y => y > 180);
+		// Once it heads past 135 degrees it stays headed about 180, with no spin round.
+		Assert.All(yaw.SkipWhile(y => y < 135), y => Assert.InRange(y, 135, 225));
+	}
+
 	// The first visit of level 1 records hasViewedLevel1 as boarding begins, which already lets a
 	// wiggle skip it, so only the later visits' skip is checked.
 	[Theory]
@@ -199,10 +211,10 @@ public class LevelTests
 	{
 		Game g = Level(7, Pickup + "; " + Exit + "; click menu; frames 30; show 7; show 8; show 11", "levelMax=10\nbadges_7=4\nbadges_8=3\n");
 		Assert.Equal("4", g.Pref("badges_7"));
-		Assert.Equal("1", g.Pref("badges_8"));
+		Assert.Equal("3", g.Pref("badges_8"));
 		Assert.Equal("10", g.Pref("levelMax"));
 		Assert.EndsWith("material select_full, collider True", Line(g, "7: active True"));
-		Assert.EndsWith("material select_blank, collider True", Line(g, "8: active True"));
+		Assert.EndsWith("material select_two, collider True", Line(g, "8: active True"));
 		Assert.EndsWith("material select_lock, collider False", Line(g, "11: active True"));
 	}
 
