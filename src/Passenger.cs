@@ -18,7 +18,7 @@ public class Passenger : MonoBehaviour
 	public bool isJeep;
 	public GameObject[] wheelObjects;
 	private bool flagged;
-	private float magni;
+	private float angleGap;
 	private float wheelRot;
 	public float walkScale = 1f;
 	public float animScale = 1.2f;
@@ -67,38 +67,38 @@ public class Passenger : MonoBehaviour
 	/// </summary>
 	private float fixDegrees (float iVal)
 	{
-		float num = iVal;
-		while (num < 0f) {
-			num += 360f;
+		float degrees = iVal;
+		while (degrees < 0f) {
+			degrees += 360f;
 		}
-		while (num > 360f) {
-			num -= 360f;
+		while (degrees > 360f) {
+			degrees -= 360f;
 		}
-		if (num > 180f) {
-			num -= 360f;
+		if (degrees > 180f) {
+			degrees -= 360f;
 		}
-		return num;
+		return degrees;
 	}
 
 	/// <summary>
-	/// Returns the turn sign (+1 or -1) and stores the angle gap in magni. The two wrap cases
+	/// Returns the turn sign (+1 or -1) and stores the angle gap in angleGap. The two wrap cases
 	/// handle targets across the ±180 seam: from 170 to -170 it turns +1 with a gap of 20, not -1
 	/// with 340.
 	/// </summary>
 	private float getDirection (float inCurrent, float inTarget)
 	{
-		this.magni = Mathf.Abs (inTarget - inCurrent);
+		this.angleGap = Mathf.Abs (inTarget - inCurrent);
 		float result = 1f;
 		if (inTarget < inCurrent) {
 			result = -1f;
 		}
 		if (inCurrent > 90f && inTarget < -90f) {
 			result = 1f;
-			this.magni = Mathf.Abs (inTarget + 360f - inCurrent);
+			this.angleGap = Mathf.Abs (inTarget + 360f - inCurrent);
 		}
 		if (inCurrent < -90f && inTarget > 90f) {
 			result = -1f;
-			this.magni = Mathf.Abs (inTarget - 360f - inCurrent);
+			this.angleGap = Mathf.Abs (inTarget - 360f - inCurrent);
 		}
 		return result;
 	}
@@ -113,8 +113,8 @@ public class Passenger : MonoBehaviour
 		}
 		this.boarded = true;
 		this.walking = false;
-		if (base.rigidbody) {
-			base.rigidbody.velocity = Vector3.zero;
+		if (rigidbody) {
+			rigidbody.velocity = Vector3.zero;
 		}
 	}
 
@@ -130,24 +130,22 @@ public class Passenger : MonoBehaviour
 				this.walking = true;
 				// Heading to the target in degrees, measured from +Z towards +X in the same way as
 				// eulerAngles.y.
-				float num = Mathf.Atan2 (this.currentTarget.transform.position.x - base.rigidbody.transform.position.x, this.currentTarget.transform.position.z - base.rigidbody.transform.position.z) * 57.29578f;
-				num = this.fixDegrees (num);
-				float inCurrent = this.fixDegrees (base.transform.eulerAngles.y);
-				float num2 = this.getDirection (inCurrent, num);
+				float targetHeading = Mathf.Atan2 (this.currentTarget.transform.position.x - rigidbody.transform.position.x, this.currentTarget.transform.position.z - rigidbody.transform.position.z) * Mathf.Rad2Deg;
+				targetHeading = this.fixDegrees (targetHeading);
+				float heading = this.fixDegrees (transform.eulerAngles.y);
+				float turnSign = this.getDirection (heading, targetHeading);
 				// Turn rate grows with the angle gap, so the jeep turns hard when far off course
 				// and eases as it lines up.
-				base.rigidbody.angularVelocity = Quaternion.identity * (Vector3.up * num2 * Time.deltaTime * this.magni * 6f);
-				base.rigidbody.velocity = base.rigidbody.transform.forward * (Time.deltaTime + 0.6f);
-				GameObject[] array = this.wheelObjects;
-				for (int i = 0; i < array.Length; i++) {
-					GameObject gameObject = array [i];
-					gameObject.transform.localEulerAngles += new Vector3 (this.wheelRot, 0f, 0f);
+				rigidbody.angularVelocity = Quaternion.identity * (Vector3.up * turnSign * Time.deltaTime * this.angleGap * 6f);
+				rigidbody.velocity = rigidbody.transform.forward * (Time.deltaTime + 0.6f);
+				foreach (GameObject wheel in this.wheelObjects) {
+					wheel.transform.localEulerAngles += new Vector3 (this.wheelRot, 0f, 0f);
 				}
-				Vector3 vector = this.currentTarget.transform.position - base.transform.position;
+				Vector3 offset = this.currentTarget.transform.position - transform.position;
 				// Height is ignored, so a jeep counts as arrived when it is above or below the
 				// waypoint.
-				vector.Scale (new Vector3 (1f, 0f, 1f));
-				if (vector.magnitude < 0.08f || this.error_timeout_timer == -1) {
+				offset.Scale (new Vector3 (1f, 0f, 1f));
+				if (offset.magnitude < 0.08f || this.error_timeout_timer == -1) {
 					this.currentTargetID++;
 					if (this.currentTargetID == this.walktargets.Count || this.error_timeout_timer == -1) {
 						this.forceBoarding ();
@@ -158,16 +156,14 @@ public class Passenger : MonoBehaviour
 			}
 		} else if (!this.boarded) {
 			this.walking = true;
-			base.transform.LookAt (this.currentTarget.transform);
+			transform.LookAt (this.currentTarget.transform);
 			// Only yaw is kept, so soldiers stay upright when a waypoint is higher or lower.
-			base.transform.eulerAngles = new Vector3 (0f, base.transform.eulerAngles.y, 0f);
-			Vector3 vector2 = this.currentTarget.transform.position - base.transform.position;
-			float num3 = 1f;
-			vector2 = new Vector3 (vector2.x, vector2.y * num3, vector2.z);
-			base.transform.position += vector2.normalized * this.walkScale * Time.deltaTime * 0.3f;
+			transform.eulerAngles = new Vector3 (0f, transform.eulerAngles.y, 0f);
+			Vector3 offset = this.currentTarget.transform.position - transform.position;
+			transform.position += offset.normalized * this.walkScale * Time.deltaTime * 0.3f;
 			// The arrival check uses the distance before this frame's step, with a 0.02 threshold
 			// that the step must be able to reach.
-			if (vector2.magnitude < 0.02f) {
+			if (offset.magnitude < 0.02f) {
 				this.currentTargetID++;
 				if (this.currentTargetID == this.walktargets.Count) {
 					this.forceBoarding ();
@@ -185,7 +181,7 @@ public class Passenger : MonoBehaviour
 			this.myAnim ["walk"].speed = this.animScale;
 		}
 		// Records the height at the moment walking starts.
-		this.startHeight = base.gameObject.transform.position.y;
+		this.startHeight = transform.position.y;
 	}
 
 	public void idle ()
@@ -219,7 +215,7 @@ public class Passenger : MonoBehaviour
 			this.startWalking ();
 		}
 		if (this.flagged) {
-			UnityEngine.Object.Destroy (base.gameObject);
+			Destroy (gameObject);
 		}
 	}
 
