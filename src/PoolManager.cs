@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -76,7 +75,7 @@ public class PoolManager : MonoBehaviour
 				if (PoolManager.pooledObjects [0] != null) {
 					while (PoolManager.pooledObjects[0].Count > 0) {
 						if (PoolManager.pooledObjects [0] [0] != null) {
-							UnityEngine.Object.DestroyImmediate (PoolManager.pooledObjects [0] [0]);
+							DestroyImmediate (PoolManager.pooledObjects [0] [0]);
 						}
 						PoolManager.pooledObjects [0].RemoveAt (0);
 					}
@@ -106,14 +105,14 @@ public class PoolManager : MonoBehaviour
 				}
 				for (int i = 0; i < PoolManager.pooledNames.Count; i++) {
 					for (int j = 0; j < PoolManager.poolMax; j++) {
-						GameObject gameObject = PoolManager.inst (PoolManager.pooledNames [i]);
-						PoolManager.pooledObjects [i].Add (gameObject);
-						gameObject.transform.parent = PoolManager.poolHolder.transform;
+						GameObject pooled = PoolManager.inst (PoolManager.pooledNames [i]);
+						PoolManager.pooledObjects [i].Add (pooled);
+						pooled.transform.parent = PoolManager.poolHolder.transform;
 						// The suffixes are stripped before "_POOL" is added, so names never pile
 						// up suffixes and killGameObject can recover the prefab name.
-						gameObject.name = gameObject.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
-						gameObject.name += "_POOL";
-						gameObject.SetActive (false);
+						pooled.name = pooled.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
+						pooled.name += "_POOL";
+						pooled.SetActive (false);
 					}
 				}
 			}
@@ -129,21 +128,20 @@ public class PoolManager : MonoBehaviour
 			if ((PoolManager.pooledNames == null || PoolManager.pooledNames.IndexOf (inString) > -1) && PoolManager.useCache && PoolManager.pooledNames != null && PoolManager.pooledNames.Count > 0 && PoolManager.pooledObjects != null && PoolManager.pooledObjects.Count > 0) {
 				int index = PoolManager.pooledNames.IndexOf (inString);
 				if (PoolManager.pooledObjects [index].Count > 0 && PoolManager.pooledObjects [index] [0] != null) {
-					GameObject gameObject;
+					GameObject pooled;
 					// Slot 0 is never handed out. It acts as a template, and once it is the only
 					// one left, further objects are cloned from it.
 					if (PoolManager.pooledObjects [index].Count > 1) {
-						gameObject = PoolManager.pooledObjects [index] [1];
-						PoolManager.pooledObjects [index].Remove (gameObject);
+						pooled = PoolManager.pooledObjects [index] [1];
+						PoolManager.pooledObjects [index].Remove (pooled);
 					} else {
-						GameObject gameObject2 = PoolManager.pooledObjects [index] [0].gameObject;
-						gameObject = (GameObject)UnityEngine.Object.Instantiate (gameObject2);
+						pooled = (GameObject)Instantiate (PoolManager.pooledObjects [index] [0]);
 					}
-					if (gameObject != null) {
-						gameObject.name = gameObject.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
-						gameObject.SetActive (true);
-						gameObject.transform.parent = null;
-						result = gameObject;
+					if (pooled != null) {
+						pooled.name = pooled.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
+						pooled.SetActive (true);
+						pooled.transform.parent = null;
+						result = pooled;
 					} else {
 						result = PoolManager.inst (inString);
 						Debug.Log ("handled a null reference due to fast restart");
@@ -169,10 +167,9 @@ public class PoolManager : MonoBehaviour
 	public static GameObject inst (string inString)
 	{
 		if (!PoolManager.disableMe) {
-			return (GameObject)UnityEngine.Object.Instantiate (Resources.Load (inString, typeof(GameObject)));
+			return (GameObject)Instantiate (Resources.Load (inString, typeof(GameObject)));
 		}
-		GameObject result = new GameObject ("PoolManager is Disabled");
-		return result;
+		return new GameObject ("PoolManager is Disabled");
 	}
 
 	/// <summary>
@@ -182,22 +179,21 @@ public class PoolManager : MonoBehaviour
 	public static void killGameObject (GameObject inObj, bool childrenOnly = false)
 	{
 		if (inObj != null) {
-			string text = inObj.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
-			int num = PoolManager.pooledNames == null ? -1 : PoolManager.pooledNames.IndexOf (text);
-			if (num <= -1) {
-				UnityEngine.Object.DestroyImmediate (inObj);
+			string baseName = inObj.name.Replace ("_POOL", string.Empty).Replace ("(Clone)", string.Empty).Replace ("_REPOOL", string.Empty);
+			int index = PoolManager.pooledNames == null ? -1 : PoolManager.pooledNames.IndexOf (baseName);
+			if (index <= -1) {
+				DestroyImmediate (inObj);
 				return;
 			}
-			if (PoolManager.pooledObjects [num].IndexOf (inObj) == -1) {
-				int count = PoolManager.pooledObjects [num].Count;
-				if (count < PoolManager.poolMax) {
-					PoolManager.pooledObjects [num].Add (inObj);
+			if (PoolManager.pooledObjects [index].IndexOf (inObj) == -1) {
+				if (PoolManager.pooledObjects [index].Count < PoolManager.poolMax) {
+					PoolManager.pooledObjects [index].Add (inObj);
 					inObj.SetActive (false);
 					inObj.transform.parent = PoolManager.poolHolder.transform;
 					inObj.name += "_REPOOL";
 					return;
 				}
-				UnityEngine.Object.DestroyImmediate (inObj);
+				DestroyImmediate (inObj);
 				return;
 			}
 		} else {
