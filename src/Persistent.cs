@@ -60,13 +60,13 @@ public class Persistent : MonoBehaviour
 		if (!Persistent.m_created) {
 			Persistent.m_created = true;
 			Persistent.self = this;
-			UnityEngine.Object.DontDestroyOnLoad (base.gameObject);
+			DontDestroyOnLoad (gameObject);
 			AdHandler.init (false);
 			PoolManager.init ();
 			this.secondCamera.enabled = false;
 			return;
 		}
-		UnityEngine.Object.Destroy (base.gameObject);
+		Destroy (gameObject);
 	}
 
 	private void Start ()
@@ -223,8 +223,8 @@ public class Persistent : MonoBehaviour
 	public void disableUI ()
 	{
 		if (Persistent.isUIHidden) {
-			foreach (GameObject current in Persistent.hiddenBits) {
-				current.SetActive (true);
+			foreach (GameObject go in Persistent.hiddenBits) {
+				go.SetActive (true);
 			}
 			ControlHandler.showControls ();
 		} else {

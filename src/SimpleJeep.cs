@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,10 +9,10 @@ public class SimpleJeep : MonoBehaviour
 
 	private void Start ()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("jeep", typeof(GameObject)));
-		gameObject.transform.parent = base.transform.parent;
-		gameObject.transform.position = base.gameObject.transform.position;
-		gameObject.transform.localRotation = base.gameObject.transform.localRotation;
+		GameObject jeep = (GameObject)Instantiate (Resources.Load ("jeep", typeof(GameObject)));
+		jeep.transform.parent = transform.parent;
+		jeep.transform.position = transform.position;
+		jeep.transform.localRotation = transform.localRotation;
 	}
 
 	private void Update ()

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,10 +32,8 @@ public class SoundHandler : MonoBehaviour
 	{
 		if (!this.addedClips) {
 			this.addedClips = true;
-			AudioClip[] array = this.chatterClips;
-			for (int i = 0; i < array.Length; i++) {
-				AudioClip inClip = array [i];
-				this.addChatter (inClip);
+			foreach (AudioClip clip in this.chatterClips) {
+				this.addChatter (clip);
 			}
 			// Only these clips get a source; a clip without one is ignored by playClip.
 			this.addSource (this.clip_crash);
@@ -58,13 +55,13 @@ public class SoundHandler : MonoBehaviour
 	public static void pauseAll ()
 	{
 		if (SoundHandler.sources != null) {
-			foreach (AudioSource current in SoundHandler.sources) {
-				current.pitch = 0f;
+			foreach (AudioSource source in SoundHandler.sources) {
+				source.pitch = 0f;
 			}
 		}
 		if (SoundHandler.chatterSources != null) {
-			foreach (AudioSource current2 in SoundHandler.chatterSources) {
-				current2.pitch = 0f;
+			foreach (AudioSource chatter in SoundHandler.chatterSources) {
+				chatter.pitch = 0f;
 			}
 		}
 	}
@@ -72,13 +69,13 @@ public class SoundHandler : MonoBehaviour
 	public static void unPauseAll ()
 	{
 		if (SoundHandler.sources != null) {
-			foreach (AudioSource current in SoundHandler.sources) {
-				current.pitch = 1f;
+			foreach (AudioSource source in SoundHandler.sources) {
+				source.pitch = 1f;
 			}
 		}
 		if (SoundHandler.chatterSources != null) {
-			foreach (AudioSource current2 in SoundHandler.chatterSources) {
-				current2.pitch = 1f;
+			foreach (AudioSource chatter in SoundHandler.chatterSources) {
+				chatter.pitch = 1f;
 			}
 		}
 	}
@@ -86,7 +83,7 @@ public class SoundHandler : MonoBehaviour
 	private void Update ()
 	{
 		if (Camera.main != null) {
-			base.transform.position = Camera.main.transform.position;
+			transform.position = Camera.main.transform.position;
 			this.doAddClips ();
 		}
 	}
@@ -106,13 +103,13 @@ public class SoundHandler : MonoBehaviour
 			SoundHandler.self.doAddClips ();
 		}
 		if (SoundHandler.sources != null) {
-			foreach (AudioSource current in SoundHandler.sources) {
-				if (current != null && inClip != null && current.clip == inClip) {
+			foreach (AudioSource source in SoundHandler.sources) {
+				if (source != null && inClip != null && source.clip == inClip) {
 					if (doPlay) {
-						current.Play ();
-						current.volume = volumeOverride;
+						source.Play ();
+						source.volume = volumeOverride;
 					} else {
-						current.Stop ();
+						source.Stop ();
 					}
 				}
 			}
@@ -125,7 +122,7 @@ public class SoundHandler : MonoBehaviour
 	public static void playChatter ()
 	{
 		if (SoundHandler.chatterSources != null) {
-			int index = UnityEngine.Random.Range (0, SoundHandler.chatterSources.Count);
+			int index = Random.Range (0, SoundHandler.chatterSources.Count);
 			if (SoundHandler.chatterSources [index] != null) {
 				SoundHandler.chatterSources [index].Play ();
 			}
@@ -134,7 +131,7 @@ public class SoundHandler : MonoBehaviour
 
 	private void addChatter (AudioClip inClip)
 	{
-		AudioSource audioSource = base.gameObject.AddComponent<AudioSource> ();
+		AudioSource audioSource = gameObject.AddComponent<AudioSource> ();
 		audioSource.rolloffMode = AudioRolloffMode.Linear;
 		audioSource.playOnAwake = false;
 		audioSource.clip = inClip;
@@ -146,7 +143,7 @@ public class SoundHandler : MonoBehaviour
 
 	private void addSource (AudioClip inClip)
 	{
-		AudioSource audioSource = base.gameObject.AddComponent<AudioSource> ();
+		AudioSource audioSource = gameObject.AddComponent<AudioSource> ();
 		audioSource.rolloffMode = AudioRolloffMode.Linear;
 		audioSource.playOnAwake = false;
 		audioSource.clip = inClip;

@@ -17,7 +17,7 @@ public class StartPoint : MonoBehaviour
 	private void Start ()
 	{
 		StartPoint.self = this;
-		base.GetComponent<MeshRenderer> ().enabled = false;
+		GetComponent<MeshRenderer> ().enabled = false;
 	}
 
 	private void Update ()

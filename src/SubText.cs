@@ -17,20 +17,19 @@ public class SubText : MonoBehaviour
 	private void Awake ()
 	{
 		// The material is loaded once and shared by every instance.
-		if (SubText.sub_material != null) {
-		} else {
+		if (SubText.sub_material == null) {
 			SubText.sub_material = Resources.Load<Material> ("mat_magistral_black");
 		}
-		this.text_main = base.GetComponent<GUIText> ();
+		this.text_main = GetComponent<GUIText> ();
 		// The sibling has the same parent, so it moves with the main text but is a separate
 		// object.
-		GameObject gameObject = new GameObject ("sub");
-		if (base.transform.parent != null) {
-			gameObject.transform.parent = base.transform.parent;
+		GameObject subObject = new GameObject ("sub");
+		if (transform.parent != null) {
+			subObject.transform.parent = transform.parent;
 		}
-		gameObject.transform.localPosition = base.transform.localPosition;
-		gameObject.transform.localScale = base.transform.localScale;
-		this.text_sub = gameObject.AddComponent<GUIText> ();
+		subObject.transform.localPosition = transform.localPosition;
+		subObject.transform.localScale = transform.localScale;
+		this.text_sub = subObject.AddComponent<GUIText> ();
 		this.text_sub.text = this.text_main.text;
 		this.text_sub.anchor = this.text_main.anchor;
 		this.text_sub.alignment = this.text_main.alignment;
