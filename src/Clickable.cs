@@ -36,8 +36,8 @@ public class Clickable : MonoBehaviour {
 	}
 	public bool anyFingersOver() {
 		if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
-			foreach(Touch thing in Input.touches) {
-				if(myTexture.HitTest(thing.position)) {
+			foreach(Touch touch in Input.touches) {
+				if(myTexture.HitTest(touch.position)) {
 					return true;
 				}
 			}
@@ -66,26 +66,25 @@ public class Clickable : MonoBehaviour {
 		}
 
 		if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
-			// The name is inverted: false means a touch is over the texture.
-			bool foundfinger = true;
-			int longCount = Input.touches.Length;
-			foreach(Touch thing in Input.touches) {
-				if(myTexture.HitTest(thing.position)) {
-					foundfinger = false;
+			bool noTouchOver = true;
+			int numTouches = Input.touches.Length;
+			foreach(Touch touch in Input.touches) {
+				if(myTexture.HitTest(touch.position)) {
+					noTouchOver = false;
 				}
 			}
 
 			
-			if(!foundfinger) {
+			if(!noTouchOver) {
 				wasDownInside = true;
 			}
 
 			if(wasDownInside ) {
 				// A drop in the touch count after an inside press counts as a release.
-				if(lastNumTouches > longCount) {
+				if(lastNumTouches > numTouches) {
 					wasDownInside = false;
 
-					lastNumTouches = longCount;
+					lastNumTouches = numTouches;
 
 					clickTimer = clickTimerMax;
 					return true;
@@ -93,11 +92,11 @@ public class Clickable : MonoBehaviour {
 				}
 
 			}
-			if(foundfinger) {
+			if(noTouchOver) {
 				wasDownInside = false;
 			}
 
-			lastNumTouches = longCount;
+			lastNumTouches = numTouches;
 			
 			
 

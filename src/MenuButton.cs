@@ -97,27 +97,27 @@ public class MenuButton : MonoBehaviour {
             }
             if ( Application.platform == RuntimePlatform.Android
                 || Application.platform == RuntimePlatform.IPhonePlayer ) {
-                bool shouldBeDown = true;
-                int nT = Input.touches.Length;
+                bool noTouchOver = true;
+                int numTouches = Input.touches.Length;
                 foreach (Touch t in Input.touches) {
                     if(GetComponent<GUITexture>().HitTest(t.position)) {
-                        shouldBeDown = false;
+                        noTouchOver = false;
                     }
                 }
-                if (!shouldBeDown) {
+                if (!noTouchOver) {
                     wasDownInside = true;
                 }
                 // A release counts as a click when the touch count drops after a touch was over
                 // the button. For example, 2 touches last frame and 1 now gives a click.
-                if (wasDownInside && lastNumTouches > nT) {
+                if (wasDownInside && lastNumTouches > numTouches) {
                     wasDownInside = false;
-                    lastNumTouches = nT;
+                    lastNumTouches = numTouches;
                     return true;
                 }
-                if (shouldBeDown) {
+                if (noTouchOver) {
                     wasDownInside = false;
                 }
-                lastNumTouches = nT;
+                lastNumTouches = numTouches;
             } else {
                 if(GetComponent<GUITexture>().HitTest(Input.mousePosition)) {
                     if (Input.GetMouseButtonDown(0)) {
