@@ -20,7 +20,7 @@ public class LevelScript : MonoBehaviour {
     /// Set in Start; the last LevelScript to start wins.
     /// </summary>
     public static LevelScript self;
-    public static int state = 0;
+    public static int state = STATE_STARTING;
 
     public static bool inPickupArea = false;
     public static bool lastInPickupArea = false;

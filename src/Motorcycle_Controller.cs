@@ -287,8 +287,7 @@ public class Motorcycle_Controller : MonoBehaviour
         {
             Vector3 v = ex.transform.position - Motorcycle_Controller.self.body.transform.position;
             v.Scale(new Vector3(1, 0, 1));
-            float vMag = v.magnitude;
-            return vMag;
+            return v.magnitude;
         }
         return 1000000;
     }
@@ -478,12 +477,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
             if (had_a_small_period_where_nothing_was_getting_touched)
             {
-                bool isDown = false;
                 if (ControlHandler.throttleDown)
-                {
-                    isDown = true;
-                }
-                if (isDown)
                 {
                     Menu_LevelSelect.restartLevel();
                 }
@@ -712,11 +706,12 @@ public class Motorcycle_Controller : MonoBehaviour
             if (goodToGo)
             {
                 // The clock runs down a fixed 0.025 per fixed step, not Time.fixedDeltaTime, and
-                // is paused in states 1, 2 and 6. A timeAllowed of 0 or less disables it.
+                // is paused while pinching, boarding and finished. A timeAllowed of 0 or less
+                // disables it.
                 if (
-                    LevelScript.state != 1
-                    && LevelScript.state != 2
-                    && LevelScript.state != 6
+                    LevelScript.state != LevelScript.STATE_PINCHING
+                    && LevelScript.state != LevelScript.STATE_BOARDING
+                    && LevelScript.state != LevelScript.STATE_FINISHED
                     && timeAllowed > 0
                     )
                 {
@@ -784,7 +779,7 @@ public class Motorcycle_Controller : MonoBehaviour
                     iPhoneTextCS.setText(toShow);
                     string toShowSpeed = (forwardSpeed * 100).ToString("#.#");
 
-                    if (forwardSpeed < (float)0.1)
+                    if (forwardSpeed < 0.1f)
                     {
                         toShowSpeed = "0.0";
                     }
@@ -920,7 +915,7 @@ public class Motorcycle_Controller : MonoBehaviour
                 engineTarg = 0;
                 if (ControlHandler.throttleDown)
                 {
-                    engineTarg = 17.0f / 20.0f;
+                    engineTarg = 0.85f;
                 }
                 if (ControlHandler.brakeDown)
                 {
@@ -971,7 +966,7 @@ public class Motorcycle_Controller : MonoBehaviour
                 enginePercent += (engineTarg - enginePercent) / 400;
             }
         }
-        else if (enginePercent > 17 / 170f)
+        else if (enginePercent > 0.1f)
         {
             enginePercent += (engineTarg - enginePercent) / 50;
         }
@@ -1235,10 +1230,10 @@ public class Motorcycle_Controller : MonoBehaviour
                 SoundHandler.playClip(SoundHandler.self.clip_touch);
             }
         }
-        // States 2 and 5 use the side cameras, chosen by the direction the plane faces. Otherwise
-        // the camera sits higher for the first 10 airborne steps, and moves to the drop camera
-        // while the soldier control is held.
-        if (LevelScript.state != 2 && LevelScript.state != 5)
+        // Boarding and alighting use the side cameras, chosen by the direction the plane faces.
+        // Otherwise the camera sits higher for the first 10 airborne steps, and moves to the drop
+        // camera while the soldier control is held.
+        if (LevelScript.state != LevelScript.STATE_BOARDING && LevelScript.state != LevelScript.STATE_ALIGHTING)
         {
             if (onGround || timeOffGround < 10)
             {
@@ -1334,26 +1329,26 @@ public class Motorcycle_Controller : MonoBehaviour
         {
             SoundHandler.playClip(SoundHandler.self.clip_gear_down, true, 0.5f);
         }
-        // The ramp reacts only when LevelScript.state changes. States 2 and 5 open it to -54, and
-        // states 3 and 6 close it.
+        // The ramp reacts only when LevelScript.state changes. Boarding and alighting open it to
+        // -54, and flight and finished close it.
         if (last_state != LevelScript.state)
         {
-            if (LevelScript.state == 2)
+            if (LevelScript.state == LevelScript.STATE_BOARDING)
             {
                 ramp_targ = -54;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_up, true, 0.5f);
             }
-            if (LevelScript.state == 3)
+            if (LevelScript.state == LevelScript.STATE_FLIGHT)
             {
                 ramp_targ = 0;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_down, true, 0.5f);
             }
-            if (LevelScript.state == 5)
+            if (LevelScript.state == LevelScript.STATE_ALIGHTING)
             {
                 ramp_targ = -54;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_up, true, 0.5f);
             }
-            if (LevelScript.state == 6)
+            if (LevelScript.state == LevelScript.STATE_FINISHED)
             {
                 ramp_targ = 0;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_down, true, 0.5f);
