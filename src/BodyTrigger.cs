@@ -6,7 +6,7 @@ using UnityEngine;
 public class BodyTrigger : MonoBehaviour {
 	public bool isFrontTrigger;
 	public static BodyTrigger currentTrigger;
-	int enterCount;
+	int stayCount;
 	int inTriggerCount;
 
 	// Use this for initialization
@@ -19,16 +19,16 @@ public class BodyTrigger : MonoBehaviour {
 	
 	void OnTriggerStay(Collider obj) {
 		// Hoop contact is re-sent only every 10th stay call, to limit the calls.
-		if(enterCount%10 == 0) {
+		if(stayCount%10 == 0) {
 			if(Motorcycle_Controller.goodToGo) {
 				if(obj.gameObject.tag == "HoopTrigger") {
 					obj.GetComponent<LoopScript>().planeContact();
 				}
 			}
 
-			enterCount = 0;
+			stayCount = 0;
 		}
-		enterCount++;
+		stayCount++;
 
 	}
 

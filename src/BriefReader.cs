@@ -100,7 +100,6 @@ public class BriefReader : MonoBehaviour {
 		});
 		string sentance = string.Empty;
 		float padding = Screen.width * 0.8f;
-		int counter = 0;
 		
 		for (int i = 0; i < words.Length; i++) {
 			string word = words [i].Trim();
@@ -119,7 +118,6 @@ public class BriefReader : MonoBehaviour {
 				// Cuts only the word itself; the space before it stays in front of the newline.
 				sentance = sentance.Substring(0, sentance.Length -word.Length);
 				sentance = sentance + "\n" + word;
-				counter++;
 				block.text = sentance;
 				
 				

@@ -112,7 +112,7 @@ public class CameraFollow2D : MonoBehaviour {
 				);
 		
 			
-			transform.transform.LookAt( camLookTarget );
+			transform.LookAt( camLookTarget );
 		}
 	}
 
@@ -191,18 +191,11 @@ public class CameraFollow2D : MonoBehaviour {
 
 			Vector3 target = camPosTarget.transform.position;
 
-			float dist = chaseDistance;
 			// Sits chaseDistance from the target at its heading minus 90 plus orbitOffset, and
 			// moves 3.5*deltaTime of the gap each frame.
 			float rot = -camPosTarget.transform.eulerAngles.y - 90 + orbitOffset;
 
-			// Converts degrees to radians.
-			float rads = 0.0174532925f;
-			
-			float off1 = 1;
-			float off2 = 1;
-
-			Vector3 difference = new Vector3(Mathf.Cos(rot*rads)*(dist)*off1,camChaseHeight,Mathf.Sin(rot*rads)*(dist)*off2);
+			Vector3 difference = new Vector3(Mathf.Cos(rot*Mathf.Deg2Rad)*chaseDistance,camChaseHeight,Mathf.Sin(rot*Mathf.Deg2Rad)*chaseDistance);
 			
 			Vector3 endTarg = target + difference ;
 
@@ -228,7 +221,7 @@ public class CameraFollow2D : MonoBehaviour {
 	
 	public static void setCamPos() {
 		if(self != null && self.oldMode) {
-			self.gameObject.transform.position = new Vector3(startPos.x,startPos.y,startPos.z);
+			self.gameObject.transform.position = startPos;
 			self.gameObject.transform.localEulerAngles
 				= startAngle;
 			

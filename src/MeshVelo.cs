@@ -37,10 +37,10 @@ public class MeshVelo : MonoBehaviour {
 				float rawSpeed = Motorcycle_Controller.forwardSpeed;
 				// Each speed unit turns the needle 300/7 degrees, so 7 units turn it 300; negative
 				// speed stays at 0.
-				float roundSpeed = (rawSpeed*100f)/700f;//just a scalar
-				roundSpeed *= 300f;//transform it to DEGREES
-				if(roundSpeed < 0){roundSpeed = 0;}
-				needleHolder.transform.localEulerAngles = new Vector3(0,0,-roundSpeed);
+				float needleDegrees = (rawSpeed*100f)/700f;//just a scalar
+				needleDegrees *= 300f;//transform it to DEGREES
+				if(needleDegrees < 0){needleDegrees = 0;}
+				needleHolder.transform.localEulerAngles = new Vector3(0,0,-needleDegrees);
 			}
 		}
 	}

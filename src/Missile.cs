@@ -59,16 +59,14 @@ public class Missile : MonoBehaviour {
 		if(goodToGo() == true){
 			if(target != null){
 				//aim at it with angular velocity:
-				Rigidbody rigid = rigidbody;
 				// Damping keeps turns and speed bounded while forward thrust is added.
-				rigid.angularVelocity *= 0.8f;
-				rigid.velocity *= 0.95f;
-				Vector3 applyFOrce = (rigidbody.transform.forward)*Time.fixedDeltaTime*500;
-				rigidbody.AddForce(applyFOrce);
-				Vector3 tilePos = target.transform.position;
-				Quaternion need = Quaternion.LookRotation(tilePos - transform.position, Vector3.up);
+				rigidbody.angularVelocity *= 0.8f;
+				rigidbody.velocity *= 0.95f;
+				Vector3 applyForce = rigidbody.transform.forward*Time.fixedDeltaTime*500;
+				rigidbody.AddForce(applyForce);
+				Quaternion need = Quaternion.LookRotation(target.transform.position - transform.position, Vector3.up);
 				transform.rotation = Quaternion.Slerp(transform.rotation, need, Time.fixedDeltaTime*4);
-				float sqrDist = new Vector3(transform.position.x - target.transform.position.x,transform.position.y - target.transform.position.y,transform.position.z - target.transform.position.z).sqrMagnitude;
+				float sqrDist = (transform.position - target.transform.position).sqrMagnitude;
 				if(sqrDist < triggerRadiusSqr){
 					explode();
 				}
@@ -123,10 +121,10 @@ public class Missile : MonoBehaviour {
 	/// Maps roll into -180..180: 270 gives -90.
 	/// </summary>
 	public float getRollDegrees(){
-		float dudVal = rigidbody.transform.localEulerAngles.z;
-		while(dudVal < 0){dudVal += 360;}
-		while(dudVal > 360){dudVal -= 360;}
-		if(dudVal > 180){dudVal -= 360;}
-		return(dudVal);
+		float roll = rigidbody.transform.localEulerAngles.z;
+		while(roll < 0){roll += 360;}
+		while(roll > 360){roll -= 360;}
+		if(roll > 180){roll -= 360;}
+		return(roll);
 	}
 }
