@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 to 15: waypoints, passengers, soldier drop, crashes, level passed, back screen, rate
-/// screen and hints; with the rules they rest on.
+/// Waypoints, passengers, soldier drop, crashes, level passed, back screen, rate screen and
+/// hints; with the rules they rest on.
 /// </summary>
 public class LevelTests
 {

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 and 19: the sound, and the pieces a level is built from.
+/// The sound, and the pieces a level is built from.
 /// </summary>
 public class SceneTests
 {
